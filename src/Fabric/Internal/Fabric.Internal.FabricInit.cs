@@ -1,0 +1,10 @@
+namespace Fabric.Internal
+{
+    using Fabric.Runtime;
+    using UnityEngine;
+
+    public class FabricInit : MonoBehaviour
+    {
+
+    }
+}

@@ -1,0 +1,7 @@
+public interface ISaveable
+{
+    /// <summary>
+    /// Implementers return the identifier under which the item is saved.
+    /// </summary>
+    string getItemID();
+}
