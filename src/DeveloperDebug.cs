@@ -389,7 +389,7 @@ public class DeveloperDebug : MonoBehaviour
 			"melody_quit",// sfxName,
 			TextManager.Instance.getText("TID_BACK"),// btnClose,
 			TextManager.Instance.getText("TID_BUTTON_RESTART")// btnYes)
-		);
+		, null, null);
 	}
 	[ContextMenu("QuitGamelPopup")]
 	public void ShowQuitGamelPopup()
@@ -403,7 +403,7 @@ public class DeveloperDebug : MonoBehaviour
 			"melody_sad",// sfxName,
 			TextManager.Instance.getText("TID_QUIT_GAME_NO"),// btnClose,
 			TextManager.Instance.getText("TID_QUIT_GAME_YES")// btnYes)
-		);
+		, null, null);
 	}
 	
 	[ContextMenu("DailyRewardPopup")]
@@ -444,7 +444,7 @@ public class DeveloperDebug : MonoBehaviour
 			string.Empty,// sfxName,
 			TextManager.Instance.getText("TID_CONFIRM_CANCEL_HELP_PACK_BACK"),// btnClose,
 			TextManager.Instance.getText("TID_CONFIRM_CANCEL_HELP_PACK_CLOSE")// btnYes)
-		);
+		, null, null);
 	}
 
 	[ContextMenu("ClientVersionErrorPopup")]
@@ -455,7 +455,7 @@ public class DeveloperDebug : MonoBehaviour
 		popup.setParams(
 			TextManager.Instance.getText("TID_CLIENT_VERSION_ERROR_TITLE"), // msgTitle,
 			TextManager.Instance.getText("TID_CLIENT_VERSION_ERROR_DESC")  // msgDescription,
-		);
+		, null, null, null, null, null);
 	}
 	
 	[ContextMenu("ConnectSpamPopup")]

@@ -146,8 +146,8 @@ public struct FacebookConnectHandler
             if(ids != null && ids.Length < 1)
                 ids = null;
 
-            string message          = TextManager.Instance.getText("TID_FB_HEART_REQUEST_TITLE", false, TextManager.LANGUAGE.ENGLISH);
-            string description      = TextManager.Instance.getText("TID_FB_HEART_REQUEST_MESSAGE", false, TextManager.LANGUAGE.ENGLISH);
+            string message          = TextManager.Instance.getText("TID_FB_HEART_REQUEST_TITLE", false, TextManager.LANGUAGE.en);
+            string description      = TextManager.Instance.getText("TID_FB_HEART_REQUEST_MESSAGE", false, TextManager.LANGUAGE.en);
 
             // Set before opening the dialog; every result callback clears it, so a result that
             // never arrives keeps all later dialogs blocked.
@@ -224,8 +224,8 @@ public struct FacebookConnectHandler
             if (ids != null && ids.Length < 1)
                 ids = null;
 
-            string message          = TextManager.Instance.getText("TID_FB_INVITE_TITLE", false, TextManager.LANGUAGE.ENGLISH);
-            string description      = TextManager.Instance.getText("TID_FB_INVITE_MESSAGE", false, TextManager.LANGUAGE.ENGLISH);
+            string message          = TextManager.Instance.getText("TID_FB_INVITE_TITLE", false, TextManager.LANGUAGE.en);
+            string description      = TextManager.Instance.getText("TID_FB_INVITE_MESSAGE", false, TextManager.LANGUAGE.en);
 
             _NativeDialogOpen       = true;
             FB.Mobile.AppInvite(   new Uri(Settings.ProfileSettings.Instance.GetFBAppLinkURL()),
@@ -281,8 +281,8 @@ public struct FacebookConnectHandler
             List<object> filters    = new List<object>();
             filters.Add("app_users");
 
-            string message          = TextManager.Instance.getText("TID_fb_heart_request_title", false, TextManager.LANGUAGE.ENGLISH);
-            string description      = TextManager.Instance.getText("TID_FB_KEY_REQUEST_MESSAGE", false, TextManager.LANGUAGE.ENGLISH);
+            string message          = TextManager.Instance.getText("TID_fb_heart_request_title", false, TextManager.LANGUAGE.en);
+            string description      = TextManager.Instance.getText("TID_FB_KEY_REQUEST_MESSAGE", false, TextManager.LANGUAGE.en);
 
             _NativeDialogOpen       = true;
             FB.AppRequest(description, ids, filters, null, null, 3 + "", message, facebookKeyRequestCallback);

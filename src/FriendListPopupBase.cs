@@ -25,9 +25,9 @@ public abstract class FriendListPopupBase : PopupBase {
 	
 	protected override void initBG() { // Force this to happen at the start, so that the panel depths are correct
 		base.initBG ();
-		_TitleLabel.text = TextManager.Instance.getText("TID_POPUP_INVITE_FB_TITLE",false,TextManager.LANGUAGE.ENGLISH);
+		_TitleLabel.text = TextManager.Instance.getText("TID_POPUP_INVITE_FB_TITLE",false,TextManager.LANGUAGE.en);
 		_NoConnectionLabel = transform.FindChild("NoConnectionLabel").GetComponent<UILabel>();
-		_NoConnectionLabel.text = TextManager.Instance.getText("TID_POPUP_CONNECT_FB_NO_CONNECTION",false,TextManager.LANGUAGE.ENGLISH);
+		_NoConnectionLabel.text = TextManager.Instance.getText("TID_POPUP_CONNECT_FB_NO_CONNECTION",false,TextManager.LANGUAGE.en);
 		_NoConnectionLabel.enabled = false;
 		_FacebookButton = new FacebookButton (gameObject.name + ".FBConnectButton", true);
 		_FacebookButton.interactiveObject.removeAllEventListeners();
@@ -41,7 +41,7 @@ public abstract class FriendListPopupBase : PopupBase {
 		_AllToggle = transform.FindChild("CheckBox").GetComponent<UIToggle>();
 		_AllToggle.gameObject.SetActive(false);
 		_SelectAllLabel = _AllToggle.transform.FindChild("Label").GetComponent<UILabel>();
-		_SelectAllLabel.text = TextManager.Instance.getText("TID_SELECT_ALL",false,TextManager.LANGUAGE.ENGLISH);
+		_SelectAllLabel.text = TextManager.Instance.getText("TID_SELECT_ALL",false,TextManager.LANGUAGE.en);
 		_ActionButton = new TextButton (gameObject.name + ".ActionButton", string.Empty);
 		updatePopup(true);
 	}

@@ -1240,7 +1240,7 @@ public sealed class GameConnect : GameBase
 		string jingle = "event:/Music/GameplayMusic/Victoria_Mapa_" + GetMapNumber().ToString();
 		AudioManager.PlayJingle(jingle);
 		PopupManager.instance.nullBanner();
-		PopupManager.instance.showBanner<BannerGrandeFinal>("Popups/BannerGrandFinale", TextManager.Instance.getText("TID_GRANDE_FINALE", false, TextManager.LANGUAGE.PORTUGUESE), 0f, new PopupManager.BannerClosedDelegate(grandfinalestate));
+		PopupManager.instance.showBanner<BannerGrandeFinal>("Popups/BannerGrandFinale", TextManager.Instance.getText("TID_GRANDE_FINALE", false, TextManager.LANGUAGE.pt), 0f, new PopupManager.BannerClosedDelegate(grandfinalestate));
 	}
 
 	public void grandfinalestate() {
@@ -1678,7 +1678,7 @@ public sealed class GameConnect : GameBase
                 break;
             case GameState.STATE_SHUFFLE:
 				_InShuffleFlow = true;
-				PopupManager.instance.showBanner<BannerWithText>("Popups/BannerShuffle", TextManager.Instance.getText("TID_SHUFFLE_INFO", false, TextManager.LANGUAGE.PORTUGUESE), 0f, null);
+				PopupManager.instance.showBanner<BannerWithText>("Popups/BannerShuffle", TextManager.Instance.getText("TID_SHUFFLE_INFO", false, TextManager.LANGUAGE.pt), 0f, null);
 				startShuffle();
                 break;
             case GameState.STATE_HANDLE_CONNECTED:

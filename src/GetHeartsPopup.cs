@@ -1,4 +1,5 @@
 using UnityEngine;
+using Facebook.Unity;
 
 /// <summary>
 /// Offers lives four ways: ask friends, refill with coins, buy an extra slot in-app, or close for a
@@ -70,16 +71,16 @@ public class GetHeartsPopup : PopupBase {
 		if(!HeartManager.instance.isHeartsFull()) {
 			TutorialManager.initTutorial(-1, 2, 0);
 		}
-		_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA",false,TextManager.LANGUAGE.ENGLISH);
-		_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_BUY_REFILL",false,TextManager.LANGUAGE.ENGLISH);
+		_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA",false,TextManager.LANGUAGE.en);
+		_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_BUY_REFILL",false,TextManager.LANGUAGE.en);
 		_LockDownPanel.SetActive(false);
-		_ErrorInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_FAIL",false,TextManager.LANGUAGE.ENGLISH);
+		_ErrorInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_FAIL",false,TextManager.LANGUAGE.en);
 		_ErrorPanel.SetActive(false);
-		_CompleteInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_SUCCESS",false,TextManager.LANGUAGE.ENGLISH);
+		_CompleteInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_SUCCESS",false,TextManager.LANGUAGE.en);
 		_CompletePanel.SetActive(false);
-		_NoConnectInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_DISCONNECTED",false,TextManager.LANGUAGE.ENGLISH);
+		_NoConnectInfoLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_DISCONNECTED",false,TextManager.LANGUAGE.en);
 		_NoConnectionPanel.SetActive(false);
-		_TitleLabel.text = TextManager.Instance.getText("TID_HEART_POPUP_TITLE",false,TextManager.LANGUAGE.ENGLISH);
+		_TitleLabel.text = TextManager.Instance.getText("TID_HEART_POPUP_TITLE",false,TextManager.LANGUAGE.en);
 		setButtons();
 	}
 
@@ -91,17 +92,17 @@ public class GetHeartsPopup : PopupBase {
 		// Dereferenced below for its price string, so a missing product id ends setup with an
 		// exception.
 		_ExtraSlotItem = Payments.getPurchasableItemWithId(HEART_SLOT_PRODUCT_ID);
-		_AskLabel.text = TextManager.Instance.getText("TID_HEART_ASK_FRIEND_REFILL",false,TextManager.LANGUAGE.ENGLISH);
+		_AskLabel.text = TextManager.Instance.getText("TID_HEART_ASK_FRIEND_REFILL",false,TextManager.LANGUAGE.en);
 		_AskButton = new TextButton(popupName + ".AskButton");
 		_AskButton.interactiveObject.removeAllEventListeners();
 			// The ask button either sends a heart request or starts a login, picked once here;
 			// facebookReadyLogin calls setButtons again to swap it after login.
 			if(FacebookConnectHandler.hasActiveSession) {
 				_AskButton.interactiveObject.addEventListener("OnClick", askButtonClicked);
-				_AskButton.text = TextManager.Instance.getText("TID_fb_heart_request_title",false,TextManager.LANGUAGE.ENGLISH);
+				_AskButton.text = TextManager.Instance.getText("TID_fb_heart_request_title",false,TextManager.LANGUAGE.en);
 			} else {
 				_AskButton.interactiveObject.addEventListener("OnClick", connectClicked);
-				_AskButton.text = TextManager.Instance.getText("TID_popup_connect_fb_title",false,TextManager.LANGUAGE.ENGLISH);
+				_AskButton.text = TextManager.Instance.getText("TID_popup_connect_fb_title",false,TextManager.LANGUAGE.en);
 			}
 		if(!HandleServerRequestsHTTP.NetworkAccess) {
 			_AskButton.setActive(false);
@@ -129,7 +130,7 @@ public class GetHeartsPopup : PopupBase {
 			_ReFillVideoButton.interactiveObject.removeAllEventListeners();
 			_ReFillVideoButton.interactiveObject.addEventListener("OnClick", videoAdClicked);
 			addButton(_ReFillVideoButton.gameObject, false);
-			_ReFillVideoLabel.text = TextManager.Instance.getText("TID_watch_video_heart",false,TextManager.LANGUAGE.ENGLISH);
+			_ReFillVideoLabel.text = TextManager.Instance.getText("TID_watch_video_heart",false,TextManager.LANGUAGE.en);
 		}
 		updateBuyButtons(true);
 	}
@@ -156,16 +157,16 @@ public class GetHeartsPopup : PopupBase {
 
 		if(force || errors != _SlotErrors) {
 			if(errors == 0) {
-				_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA",false,TextManager.LANGUAGE.ENGLISH);
+				_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA",false,TextManager.LANGUAGE.en);
 				_BuySlotButton.gameObject.SetActive(true);
 			} else {
 				_BuySlotButton.gameObject.SetActive(false);
 				if((errors & BIT_NO_NEWTWORK) != 0) { // No Heart buying and No Friend Req
-					_BuySlotLabel.text = TextManager.Instance.getText("TID_EXTRA_HEART_NO_CONNECTION",false,TextManager.LANGUAGE.ENGLISH);
+					_BuySlotLabel.text = TextManager.Instance.getText("TID_EXTRA_HEART_NO_CONNECTION",false,TextManager.LANGUAGE.en);
 				} else if((errors & BIT_SLOTS_FULL) != 0) {
-					_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA_CANT_BUY",false,TextManager.LANGUAGE.ENGLISH);
+					_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA_CANT_BUY",false,TextManager.LANGUAGE.en);
 				} else {
-					_BuySlotLabel.text = TextManager.Instance.getText("TID_EXTRA_HEART_NO_UNIBILL",false,TextManager.LANGUAGE.ENGLISH);
+					_BuySlotLabel.text = TextManager.Instance.getText("TID_EXTRA_HEART_NO_UNIBILL",false,TextManager.LANGUAGE.en);
 				}
 				_SlotErrors = errors;
 			}
@@ -176,9 +177,9 @@ public class GetHeartsPopup : PopupBase {
 		bool showRefills = !HeartManager.instance.isHeartsFull();
 		if(force || showRefills != _BuyRefillLabel.gameObject.activeSelf) {
 			if(showRefills) {
-				_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_BUY_REFILL",false,TextManager.LANGUAGE.ENGLISH);
+				_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_BUY_REFILL",false,TextManager.LANGUAGE.en);
 			} else {
-				_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_REFILL_CANT_BUY",false,TextManager.LANGUAGE.ENGLISH);
+				_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_REFILL_CANT_BUY",false,TextManager.LANGUAGE.en);
 			}
 			_BuyRefillButton.gameObject.SetActive(showRefills);
 		}
@@ -235,7 +236,7 @@ public class GetHeartsPopup : PopupBase {
 			if(Payments.GetGoldBalance() >= GeneralManager.HEART_REFILL_COST) {
 				if(!HeartManager.instance.isHeartsFull() && BuyHandler.buyHeartRefill()) {
 					Analytics.BuyHearts();
-					AudioManager.playOneShotTotal((int) AudioManager.ID_SFX_PURCHASE_SUCCESS);
+					AudioManager.playOneShotTotal(AudioManager.ID_SFX_PURCHASE_SUCCESS);
 				}
 				closePopup();
 			} else {
@@ -369,7 +370,7 @@ public class GetHeartsPopup : PopupBase {
 		removeUnibillerListeners();
 		HeartManager.instance.addHeartSlot();
 		hideAll();
-		AudioManager.playOneShotTotal((int)AudioManager.ID_SFX_PURCHASE_SUCCESS);
+		AudioManager.playOneShotTotal(AudioManager.ID_SFX_PURCHASE_SUCCESS);
 		closePopup();
 		PopupManager.instance.showBanner<BannerWithText>("Popups/BannerWithText", TextManager.Instance.getText("TID_BUY_SUCCESS"), 0.0f, null);
 	}

@@ -96,7 +96,7 @@ public abstract class GridBase
 			while(H-->0) {
 				TileBase emptyTile = TilePool.Instance.getEmpty ();
 				// Fills each freed cell with a pooled empty tile marked out of bounds.
-				emptyTile.init (X + W, Y + H, TileBase.COLOR_BITS_PURPLE, TileBase.SPECIAL_BITS_OUT_OF_BOUNDS, 0, 0, 0, 1);
+				emptyTile.init (X + W, Y + H, TileBase.COLOR_BITS_PURPLE, TileBase.SPECIAL_BITS_OUT_OF_BOUNDS, new int[] {0, 0, 0, 1});
 				placeEmptyTile (emptyTile);
 
 			}

@@ -78,7 +78,7 @@ public class GrumpeeBubble : MonoBehaviour
 			_Transform.localPosition = _Position + new Vector3(sin, cos);
 			if (t >= 1f)
 			{
-				_TargetTile.Collect(TileBase.CollectType.BUBBLE);
+				_TargetTile.Collect(TileBase.CollectType.BUBBLE, null, 0f);
 				_Pool.Remove(this);
 				Destroy(gameObject);
 				AudioManager.playOneShotTotal(AudioManager.ID_SFX_BUBBLIFY_MONSTERS);

@@ -276,8 +276,8 @@ public class HelpPackPopup : PopupBase
 		{
 			// Detach first so a repeated completion cannot grant the items twice.
 			removeUnibillerListeners();
-			PlayerProfile.Instance.Inventory.add("mic", 3L, true);
-			PlayerProfile.Instance.Inventory.add("extraMoves", 3L, true);
+			PlayerProfile.Instance.Inventory.add("mic", 3, true);
+			PlayerProfile.Instance.Inventory.add("extraMoves", 3, true);
 			hideAll();
 			AudioManager.playOneShotTotal(AudioManager.ID_SFX_PURCHASE_SUCCESS);
 			closePopup();

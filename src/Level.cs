@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Text.RegularExpressions;
 using UnityEngine;
+using com.valnoza.config.generated;
 
 /// <summary>
 /// Describes one level built from a LevelInfo. The tiles and drop rates are built on first access,

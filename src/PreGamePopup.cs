@@ -29,7 +29,7 @@ public class PreGamePopup : PopupBase
 	
 	protected override void initBG()
 	{
-		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart);
+		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart, TutorialManager.LOCATION_PREGAME_POPUP);
 		base.initBG();
 		// The first booster button's Y is stored before setConsuButtons runs so that every later
 		// layout pass starts from the same base height.

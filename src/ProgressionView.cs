@@ -532,7 +532,7 @@ public class ProgressionView : ViewBase
 	
 	private void extractButtonsFromMapPrefab(String parentName, MapElemsContainer elemsContainer, int mapIndex, GameObject addTo)
 	{
-		LevelTuningsEntry levelTuningEntry = Config.Instance.TuningManager.All[0];
+		TuningEntry levelTuningEntry = Config.Instance.TuningManager.All[0];
 		// LastLevelID is the last 0-based level, so the button count is one higher. Buttons are
 		// named from Button1.
 		int maxButtons = int.Parse(levelTuningEntry.LastLevelID) + 1;

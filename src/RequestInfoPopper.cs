@@ -27,7 +27,7 @@ public class RequestInfoPopper : MonoBehaviour {
       if (success == 0) {
         _Label.text = TextManager.Instance.getText("TID_REQUEST_INFO_ALL_FAIL");
       } else {
-        _Label.text = TextManager.Instance.getText("TID_REQUEST_INFO", success.ToString());
+        _Label.text = TextManager.Instance.getText("TID_REQUEST_INFO", new string[] { success.ToString() });
       }
       _Label.text += "\n\n" + TextManager.Instance.getText("TID_REQUEST_FAIL_REASON");
     }

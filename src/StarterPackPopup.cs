@@ -55,8 +55,8 @@ public class StarterPackPopup : PopupBase {
     _DescLabel.text = StarterPackManager.instance.getRemainingTimeString();
     _HeartLabel.text = TextManager.Instance.getText("TID_STARTER_PACK_HEART");
     _HeartLabelCantBuy.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA_CANT_BUY");
-    _GoldLabel.text = TextManager.Instance.getText("TID_STARTER_PACK_GOLD", com.valnoza.config.generated.Config.Instance.StarterPackManager.All[0].HcPrize.ToString());
-    _SilverLabel.text = TextManager.Instance.getText("TID_STARTER_PACK_SILVER", com.valnoza.config.generated.Config.Instance.StarterPackManager.All[0].ScPrize.ToString());
+    _GoldLabel.text = TextManager.Instance.getText("TID_STARTER_PACK_GOLD", new string[] { com.valnoza.config.generated.Config.Instance.StarterPackManager.All[0].HcPrize.ToString() });
+    _SilverLabel.text = TextManager.Instance.getText("TID_STARTER_PACK_SILVER", new string[] { com.valnoza.config.generated.Config.Instance.StarterPackManager.All[0].ScPrize.ToString() });
     _LockDownLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_ONGOING");
     _LockDownPanel.SetActive(false);
     _ErrorPanelLabel.text = TextManager.Instance.getText("TID_SHOP_PURCHASE_FAIL");

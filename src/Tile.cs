@@ -1461,7 +1461,7 @@ public class Tile : TileBase
 				
 				if (lastInChain && _CollectedByType == global::TileBase.CollectType.CHORUS)
 				{
-					GamePlayPool.PrefabKey key = chainIsSuper ? GamePlayPool.PrefabKey.VFX_SUPER_NOT_REQUIRED : GamePlayPool.PrefabKey.VFX_NOT_REQUIRED;
+					GamePlayPool.PrefabKey key = chainIsSuper ? GamePlayPool.PrefabKey.VFX_SUPER_CHORUS : GamePlayPool.PrefabKey.VFX_NOT_REQUIRED;
 					VFXManager.Instance.Add(key, _Graphics.transform.localPosition, 0);
 				} 
 				

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
 using System.Reflection;
-using Tile.AssetsHandler;
 
 
 public class TileAnimBase : MonoBehaviour

@@ -159,7 +159,7 @@ public class TutorialModule{
 
 	public virtual bool allowGrandFinale(){ return false; }
 
-	public virtual void maskTiles( int x, int y, float angle, int width, int height, float fadeDuration=0, float dimension=1) {
+	public virtual void maskTiles( int x = 0, int y = 0, float angle = 0, int width = 0, int height = 0, float fadeDuration=0, float dimension=1) {
 		if(GameManager.instance != null) {
 			Transform b = GameManager.instance.game.getGrid()._GridParent;
 			// The grid parent copies the game grid's scale and position so tile coordinates here
@@ -407,7 +407,7 @@ public class TutorialModule{
 	/// All colliders go off first, then only the listed positions come back; null leaves every tile
 	/// disabled.
 	/// </summary>
-	protected void disableTilesExcept( Vector2[] positions){
+	protected void disableTilesExcept( Vector2[] positions = null){
 		GridRectangular grid = GameManager.instance.game.getGrid();
 		foreach( TileBase t in grid.getTiles() ) {
 			if( t != null ) {
@@ -586,7 +586,7 @@ public class TutorialModule{
 		}
 	}
 	
-	public TutorialInstructor showInstructor( string text, int instructorPos, bool shadow, bool showButton = false, string character = "expmelody", bool alpha=true, float? delay = null) {
+	public TutorialInstructor showInstructor( string text, int instructorPos = 0, bool shadow = true, bool showButton = false, string character = "expmelody", bool alpha=true, float? delay = null) {
 		if( _Instructor == null ) {
 			GameObject prefab = (GameObject)MonoBehaviour.Instantiate( Resources.Load<GameObject>("Tutorial/TutorialInstructor") );
 			_Instructor = prefab.GetComponent<TutorialInstructor>();

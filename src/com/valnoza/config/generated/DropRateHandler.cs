@@ -131,7 +131,7 @@ public class DropRateHandler
 
     /// <summary>
     /// Colour and type are drawn separately; colour picks and disallowed specials both end up as
-    /// SPECIAL_NONE.
+    /// SPECIAL_BITS_NONE.
     /// </summary>
     public void initTileByPercentage(Tile t) {
         int type = getRandomTileTypeFromDroprates();
@@ -139,10 +139,10 @@ public class DropRateHandler
 
         if((type & TileBase.COLOR_ALL) == 0) { // not a color tile, it is a special
             if(!GameScoreManager.shouldRandomSpawnSpecial(type)) { // special not allowed to spawn, use a normal tile
-                type = TileBase.SPECIAL_NONE;
+                type = TileBase.SPECIAL_BITS_NONE;
             }
         } else { //is it a color tile
-            type = TileBase.SPECIAL_NONE; //only init normal color tiles
+            type = TileBase.SPECIAL_BITS_NONE; //only init normal color tiles
         }
 
         t.init(t.getX(), t.getY(), color, type);
