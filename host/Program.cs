@@ -80,6 +80,7 @@ public static class Program
 				break;
 			case "screen":
 				Console.Out.Write(ScreenDump.Describe(rest));
+				Console.Out.WriteLine("-- end of screen");
 				Console.Out.Flush();
 				break;
 			case "quit":

@@ -23,8 +23,12 @@ public sealed class HostRun : IDisposable
 		return Path.Combine(dir, "host", "bin", config, "net10.0", "Host.dll");
 	}
 
-	/// <summary>Feeds the lines (a final quit is added) and waits for the program to end.</summary>
-	public string Play(params string[] lines)
+	Process _Process;
+	readonly System.Text.StringBuilder _Seen = new System.Text.StringBuilder();
+	readonly System.Collections.Concurrent.BlockingCollection<string> _Lines = new System.Collections.Concurrent.BlockingCollection<string>();
+
+	/// <summary>Starts the program; lines are then sent one by one with Send and read with ReadUntil.</summary>
+	public void Start()
 	{
 		var psi = new ProcessStartInfo("dotnet", "\"" + HostDll() + "\"")
 		{
@@ -37,22 +41,65 @@ public sealed class HostRun : IDisposable
 		psi.Environment["GAME_SERVER_URL"] = "http://127.0.0.1:9/";
 		foreach (var kv in Env)
 			psi.Environment[kv.Key] = kv.Value;
-		using (var p = Process.Start(psi))
+		_Seen.Clear();
+		_Process = Process.Start(psi);
+		_Process.OutputDataReceived += (s, e) => { if (e.Data != null) _Lines.Add(e.Data); };
+		_Process.ErrorDataReceived += (s, e) => { if (e.Data != null) _Lines.Add(e.Data); };
+		_Process.BeginOutputReadLine();
+		_Process.BeginErrorReadLine();
+	}
+
+	public void Send(string line)
+	{
+		_Process.StandardInput.WriteLine(line);
+		_Process.StandardInput.Flush();
+	}
+
+	/// <summary>The lines printed from now until one that holds the text (within the seconds given).</summary>
+	public string ReadUntil(string text, int seconds = 60)
+	{
+		var got = new System.Text.StringBuilder();
+		DateTime end = DateTime.Now.AddSeconds(seconds);
+		string line;
+		while (_Lines.TryTake(out line, Math.Max(1, (int)(end - DateTime.Now).TotalMilliseconds)))
 		{
-			var err = p.StandardError.ReadToEndAsync();
-			var output = p.StandardOutput.ReadToEndAsync();
-			foreach (string line in lines)
-				p.StandardInput.WriteLine(line);
-			p.StandardInput.WriteLine("quit");
-			p.StandardInput.Flush();
-			if (!p.WaitForExit(120000))
-			{
-				p.Kill(true);
-				throw new TimeoutException("the host did not end");
-			}
-			Output = output.Result + err.Result;
+			got.AppendLine(line);
+			_Seen.AppendLine(line);
+			if (line.Contains(text))
+				return got.ToString();
 		}
+		throw new TimeoutException("no line with \"" + text + "\" in:\n" + _Seen);
+	}
+
+	/// <summary>What the screen shows now (the host's screen line).</summary>
+	public string Screen(string prefix = "")
+	{
+		Send("screen " + prefix);
+		return ReadUntil("-- end of screen");
+	}
+
+	/// <summary>Ends the program and gives back all it printed.</summary>
+	public string Stop()
+	{
+		Send("quit");
+		if (!_Process.WaitForExit(60000))
+			_Process.Kill(true);
+		_Process.WaitForExit();
+		string line;
+		while (_Lines.TryTake(out line))
+			_Seen.AppendLine(line);
+		_Process.Dispose();
+		Output = _Seen.ToString();
 		return Output;
+	}
+
+	/// <summary>Feeds the lines, then quit, and gives back all the program printed.</summary>
+	public string Play(params string[] lines)
+	{
+		Start();
+		foreach (string line in lines)
+			Send(line);
+		return Stop();
 	}
 
 	/// <summary>A value the game saved in PlayerPrefs, or null.</summary>

@@ -6,7 +6,7 @@ using System.Threading;
 namespace GameServer
 {
 	/// <summary>
-	/// Usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS]. Listens on
+	/// Usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N]. Listens on
 	/// http://127.0.0.1:PORT/ (default 8080) until Ctrl+C.
 	/// </summary>
 	public static class Program
@@ -27,6 +27,10 @@ namespace GameServer
 				{
 					server.ConfigPatch = File.ReadAllText(args[++i]);
 				}
+				else if (arg == "--min-client-version" && i + 1 < args.Length)
+				{
+					server.MinimumClientVersion = int.Parse(args[++i]);
+				}
 				else if (arg == "--test-delay" && i + 1 < args.Length)
 				{
 					server.TestTakesTime = TimeSpan.FromSeconds(double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
@@ -37,7 +41,7 @@ namespace GameServer
 				}
 				else
 				{
-					Console.Error.WriteLine("usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS]");
+					Console.Error.WriteLine("usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N]");
 					return 2;
 				}
 			}

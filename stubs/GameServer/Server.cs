@@ -77,6 +77,11 @@ namespace GameServer
 		public TimeSpan TestTakesTime { get; set; } = TimeSpan.FromSeconds(1);
 
 		/// <summary>
+		/// A client whose form version is below this gets status 418, the old-client notice; 0 = none.
+		/// </summary>
+		public int MinimumClientVersion { get; set; }
+
+		/// <summary>
 		/// Where each request is logged; nothing when null.
 		/// </summary>
 		public TextWriter Log { get; set; }
@@ -86,6 +91,12 @@ namespace GameServer
 		public string BaseUrl
 		{
 			get { return "http://127.0.0.1:" + Port + "/"; }
+		}
+
+		private bool clientTooOld(string version)
+		{
+			int v;
+			return MinimumClientVersion > 0 && (!int.TryParse(version, out v) || v < MinimumClientVersion);
 		}
 
 		/// <summary>
@@ -235,7 +246,7 @@ namespace GameServer
 					{ "MSG_TYPE_ID", type.ToString() },
 					{ "VERSION", string.IsNullOrEmpty(version) ? "0" : version },
 					{ "SIG", signature(type, body) },
-					{ "HTTPSTATUSCODE", "200" },
+					{ "HTTPSTATUSCODE", clientTooOld(version) ? "418" : "200" },
 				};
 				write(context, 200, "application/json; charset=utf-8", Encoding.UTF8.GetBytes(body), headers);
 			}
