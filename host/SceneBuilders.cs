@@ -41,6 +41,8 @@ public static partial class SceneBuilders
 		EngineHost.RegisterScene(Scenes.SCENE_CUTSCENE1, BuildCutscene);
 		EngineHost.RegisterScene(Scenes.SCENE_CUTSCENE2, BuildCutscene);
 		EngineHost.RegisterScene(Scenes.SCENE_CUTSCENE3, BuildCutscene);
+		RegisterMapAssets();
+		RegisterGameModeAssets();
 	}
 
 	// ---------------- helpers ----------------
@@ -104,6 +106,7 @@ public static partial class SceneBuilders
 		Add<FireworksController>(fireworks);
 
 		GameObject topPanel = Go("TopPanel");
+		Add<UIPanel>(topPanel);
 		Add<TopPanel>(topPanel);
 
 		GameObject uiRoot = UIRootWithCamera();
@@ -156,6 +159,31 @@ public static partial class SceneBuilders
 					break;
 				case GamePlayPool.PrefabKey.COLLECTED_TILE:
 					prefab.AddComponent<CollectTileAnimator>();
+					break;
+				case GamePlayPool.PrefabKey.FIREWORKS:
+					prefab.AddComponent<FireworkSound>();
+					prefab.AddComponent<Animator>();
+					break;
+				case GamePlayPool.PrefabKey.ICE:
+					// The sprite of the character in the ice, by IceTileAnim's indices.
+					prefab.AddComponent<IceTileAnim>()._SpriteNames = new[] { "ice_red", "ice_blue", "ice_purple", "ice_green", "ice_yellow", "ice_happee", "ice_grumpee", "ice_deliverable", "ice_empty" };
+					prefab.AddComponent<Animator>();
+					break;
+				case GamePlayPool.PrefabKey.DREAMCRACKER:
+					prefab.AddComponent<BossTileAnim>();
+					prefab.AddComponent<Animator>();
+					break;
+				case GamePlayPool.PrefabKey.MONOTONY:
+					prefab.AddComponent<SuperGrumpyTileAnim>();
+					prefab.AddComponent<Animator>();
+					break;
+				default:
+					// The characters (the tiles, found by their bits, and Melody) carry their animation.
+					if (key < GamePlayPool.PrefabKey.CHORUS_GLOW || key == GamePlayPool.PrefabKey.MELODY || key == GamePlayPool.PrefabKey.MUSICAL_AURA)
+					{
+						prefab.AddComponent<TileAnimBase>();
+						prefab.AddComponent<Animator>();
+					}
 					break;
 			}
 			prefabs[(int)key] = new GamePlayPool.PrefabName { name = key, gameObject = prefab };

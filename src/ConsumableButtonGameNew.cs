@@ -29,6 +29,14 @@ public class ConsumableButtonGameNew : ConsumableButtonPopup
 			_RechargeLeft = 0;
 		}
 		_CanUse = canUse;
+		if (e == null)
+		{
+			// An empty slot stays active: GameConnect parks it under the pool holder, and
+			// InGameView.setEnabled still reaches its collider.
+			_Entry = null;
+			_Unlocked = false;
+			return;
+		}
 		base.setItemFromEntry(e, canUse, unlocked);
 		updateRecharge();
 	}

@@ -21,6 +21,7 @@ public class DailyRewardPopup : PopupBase
 	protected override void start()
 	{
 		base.start();
+		_CollectButton.addEventListener("OnClick", close);
 		
 		_TitleLabel.text = TextManager.Instance.getText("TID_DAILY_REWARD_TITLE");
 		_CollectLabel.text = TextManager.Instance.getText("TID_COLLECT");

@@ -251,6 +251,7 @@ public class GeneralManager : EventDispatcher
 		}
 
 		updateInboxTimedCalls();
+		TutorialManager.update();
 	}
 
 	#endregion
@@ -542,8 +543,8 @@ public class GeneralManager : EventDispatcher
 		info.ObjectiveValues = readInts(property(properties, "ObjectiveValues"));
 		if (info.ObjectiveTypes.Length == 0)
 		{
-			info.ObjectiveTypes = new string[] { "SCORE" };
-			info.ObjectiveValues = new int[] { 1000 };
+			info.ObjectiveTypes = new string[] { Level.NONE };
+			info.ObjectiveValues = new int[] { 0 };
 		}
 		info.Consumables = readStrings(property(properties, "Consumables"));
 		info.Boosters = readStrings(property(properties, "Boosters"));

@@ -256,7 +256,7 @@ public class Level {
                 objectiveCount = _LevelInfo.ObjectiveValues[i];
             }
 
-            _ObjectiveBits |= objectiveBits;
+            _ObjectiveBits |= Math.Max(objectiveBits, 0);
             // Dictionary.Add throws when the same objective type appears twice in a level.
             _Objectives.Add(objectiveBits, objectiveCount);
             _OriginalObjectives.Add(objectiveBits, objectiveCount);

@@ -50,6 +50,20 @@ public class ServerTests : IDisposable
 		Assert.InRange((serverTime.ToUniversalTime() - DateTime.UtcNow).Duration().TotalMinutes, 0, 1);
 	}
 
+	[Fact]
+	public void TheConfigPatchChangesTheLevelsItNames()
+	{
+		_Server.ConfigPatch = "{\"update\":false,\"config\":[{\"level\":5,\"moves\":7,\"goals\":[{\"BLUE\":4}]}]}";
+		HandleServerRequestsHTTP.sendRequest(new GetConfigRequest(), ConfigPatch.handleConfigPatch, r => { }, false);
+		Assert.True(InProcess.RunUntil(() => !HandleServerRequestsHTTP.isBusy()));
+
+		LevelInfo level = GeneralManager.GetLevelInfo(5);
+		Assert.Equal(7, level.MovesRemaining);
+		int blue = System.Array.IndexOf(level.ObjectiveTypes, "BLUE");
+		Assert.Equal(4, level.ObjectiveValues[blue]);
+		Assert.Equal(7, new Level(level).turnsAllowed);
+	}
+
 	/// <summary>Signs in the player on the server as the game's connect does; gives back its uid.</summary>
 	string Connect(string fbId)
 	{

@@ -1,4 +1,5 @@
 // Stand-in for Unity's UnityEngine.Animator, AnimatorStateInfo, AnimatorControllerParameter and RuntimeAnimatorController (engine not available here).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -14,11 +15,12 @@ namespace UnityEngine
 
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		private readonly HashSet<string> _Triggers = new HashSet<string>();
-		private readonly Dictionary<int, int> _Integers = new Dictionary<int, int>();
-		private string _State = string.Empty;
-		private float _StateStart;
-		private float _ManualTime;
+		// Play state: a copy (Instantiate) starts afresh.
+		[NonSerialized] private readonly HashSet<string> _Triggers = new HashSet<string>();
+		[NonSerialized] private readonly Dictionary<int, int> _Integers = new Dictionary<int, int>();
+		[NonSerialized] private string _State = string.Empty;
+		[NonSerialized] private float _StateStart;
+		[NonSerialized] private float _ManualTime;
 
 		/// <summary>None: the controllers hold no data here.</summary>
 		public AnimatorControllerParameter[] parameters
