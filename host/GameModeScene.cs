@@ -21,7 +21,6 @@ public static partial class SceneBuilders
 		GameObject ui = uiRoot.transform.Find("Camera").gameObject;
 		Camera camera = ui.GetComponent<Camera>();
 		camera.orthographicSize = root.manualHeight / 2f;
-		ui.transform.localScale = Vector3.one * (root.manualHeight / 2f);
 		ui.tag = "MainCamera";
 
 		GameObject scope = Go("GameScope");
@@ -36,8 +35,7 @@ public static partial class SceneBuilders
 		InGameView view = Add<InGameView>(uiRoot);
 		view._UIRoot = root;
 		view._ConsuButtons = new ConsumableButtonGameNew[CONSU_BUTTONS];
-		GameObject bottomRight = Go("BottomRight", ui);
-		Add<UIAnchor>(bottomRight);
+		GameObject bottomRight = Corner(ui, "BottomRight");
 		view._BottomRightGo = bottomRight;
 		GameObject powerUps = Go("PowerUps", bottomRight);
 		view.PowerUpsContainer = Add<UIGrid>(powerUps);
@@ -51,8 +49,7 @@ public static partial class SceneBuilders
 		holders.BoosterButton4 = view._ConsuButtons[3].gameObject;
 		holders.BoosterButton5 = view._ConsuButtons[4].gameObject;
 
-		GameObject topRight = Go("TopRight", ui);
-		Add<UIAnchor>(topRight);
+		GameObject topRight = Corner(ui, "TopRight");
 		view._TopRightGo = topRight;
 		GameObject objectives = Go("Objectives", topRight);
 		view.ObjectivesContainer = Add<UIGrid>(objectives);
@@ -65,8 +62,7 @@ public static partial class SceneBuilders
 		holders.ObjectiveCount1 = view._ObjectiveButtonsArray[0].gameObject;
 		holders.ObjectiveCount2 = view._ObjectiveButtonsArray[1].gameObject;
 
-		GameObject topLeft = Go("TopLeft", ui);
-		Add<UIAnchor>(topLeft);
+		GameObject topLeft = Corner(ui, "TopLeft");
 		view._TopLeftGo = topLeft;
 		GameObject tambourine = Go("Tambourine", topLeft);
 		view._TambourinePanel = Add<TambourinePanel>(tambourine, t =>
@@ -82,8 +78,7 @@ public static partial class SceneBuilders
 		view.bossHealthController = Add<BossHealthController>(Go("BossHealth", topLeft));
 		holders.BossHealth = view.bossHealthController.gameObject;
 
-		GameObject bottomLeft = Go("BottomLeft", ui);
-		Add<UIAnchor>(bottomLeft);
+		GameObject bottomLeft = Corner(ui, "BottomLeft");
 		view._BottomLeftGo = bottomLeft;
 		view._SettingsButton = SettingsButton(bottomLeft);
 
@@ -120,10 +115,27 @@ public static partial class SceneBuilders
 		GameObject pool = Go("PowerUpsPool");
 		Add<PowerUpsPool>(pool);
 
+		// Placed last, since a new child keeps its place in the world (as with Unity's
+		// Transform.parent): the HUD's corners (their UIAnchors would put them there), then the
+		// camera's scale.
+		topLeft.transform.localPosition = new Vector3(-400f, 820f, 0f);
+		topRight.transform.localPosition = new Vector3(250f, 820f, 0f);
+		bottomLeft.transform.localPosition = new Vector3(-480f, -880f, 0f);
+		bottomRight.transform.localPosition = new Vector3(150f, -880f, 0f);
+		ui.transform.localScale = Vector3.one * (root.manualHeight / 2f);
+
 		foreach (GameObject go in new[] { uiRoot, scope, others, pool, manager })
 		{
 			go.SetActive(true);
 		}
+	}
+
+	/// <summary>A HUD corner, kept in place by its UIAnchor.</summary>
+	static GameObject Corner(GameObject ui, string name)
+	{
+		GameObject go = Go(name, ui);
+		Add<UIAnchor>(go);
+		return go;
 	}
 
 	/// <summary>
@@ -145,13 +157,17 @@ public static partial class SceneBuilders
 		return button;
 	}
 
-	/// <summary>The settings button with its "SideBar" and the buttons it finds there by name.</summary>
+	/// <summary>
+	/// The settings button with its "SideBar" and the buttons it finds there by name; the music
+	/// and sound toggles call back as the scene wired their onChange.
+	/// </summary>
 	static SettingsButtonGame SettingsButton(GameObject parent)
 	{
 		GameObject go = Go("SettingsButton", parent);
 		Add<BoxCollider>(go);
 		GameObject sideBar = Go("SideBar", go);
 		Add<UISprite>(sideBar, s => s.height = 600);
+		var toggles = new UIToggle[2];
 		foreach (string name in new[] { "MusicButton", "SFXButton", "FacebookButton", "HelpButton", "QuitButton", "RestartButton" })
 		{
 			GameObject b = Go(name, sideBar);
@@ -160,10 +176,13 @@ public static partial class SceneBuilders
 			Add<UISprite>(b);
 			if (name == "MusicButton" || name == "SFXButton")
 			{
-				Add<UIToggle>(b);
+				toggles[name == "MusicButton" ? 0 : 1] = Add<UIToggle>(b);
 			}
 		}
-		return Add<SettingsButtonGame>(go, s => s._SideBar = sideBar.transform);
+		SettingsButtonGame settings = Add<SettingsButtonGame>(go, s => s._SideBar = sideBar.transform);
+		EventDelegate.Add(toggles[0].onChange, settings.musicClicked);
+		EventDelegate.Add(toggles[1].onChange, settings.sfxClicked);
+		return settings;
 	}
 
 	/// <summary>The booster panel ("BoosterPanel" with "Yes", "No" and "IconHolder/Icon").</summary>

@@ -37,7 +37,7 @@ public static class Program
 
 		var clock = Stopwatch.StartNew();
 		long frame = 0;
-		while (!_Quit)
+		while (!_Quit && !EngineHost.QuitRequested)
 		{
 			if (_Steps.Count > 0)
 				_Steps.Dequeue()();
@@ -82,6 +82,9 @@ public static class Program
 				Console.Out.Write(ScreenDump.Describe(rest));
 				Console.Out.WriteLine("-- end of screen");
 				Console.Out.Flush();
+				break;
+			case "size":
+				Screen.HostSetSize(int.Parse(words[1], CultureInfo.InvariantCulture), int.Parse(words[2], CultureInfo.InvariantCulture));
 				break;
 			case "quit":
 				_Quit = true;

@@ -43,6 +43,7 @@ public static partial class SceneBuilders
 		EngineHost.RegisterScene(Scenes.SCENE_CUTSCENE3, BuildCutscene);
 		RegisterMapAssets();
 		RegisterGameModeAssets();
+		RegisterSocialAssets();
 	}
 
 	// ---------------- helpers ----------------
@@ -86,12 +87,26 @@ public static partial class SceneBuilders
 		Add<PopupManager>(managers);
 		Add<AudioManager>(managers);
 		Add<GeneralManager>(managers);
+		// The debug and platform parts that went along: the debug banner, the GC pacer, push
+		// registration, Fabric's (empty) start, the voice lines, and the hidden build-info button
+		// (NGUI's click on it; ProgressionView.escapeClicked closes its overlay).
+		Add<DebugInfoView>(managers);
+		Add<GarbageCollectManager>(managers);
+		Add<GCMManager>(managers);
+		Add<Fabric.Internal.FabricInit>(managers);
+		Add<VoicesOver>(managers);
+		GameObject buildInfo = Go("HiddenBuildInfoButton", managers);
+		Add<BoxCollider>(buildInfo);
+		Add<HiddenBuildInfoButton>(buildInfo);
 
 		GameObject time = Go("TimeManager");
 		Add<TimeManager>(time);
 
+		// The loading screen is a root of its own, kept by the game's DontDestroyOnLoad: the loader
+		// turns its own object off between loads, and DeveloperDebug's Z key shows the screen then.
 		GameObject loader = Go("SceneLoader");
-		GameObject loadingScreen = Go("LoadingScreen", loader);
+		GameObject loadingScreen = Go("LoadingScreen");
+		Add<DontDestroyOnLoad>(loadingScreen);
 		Add<UIPanel>(loadingScreen);
 		Add<LoadingScreen>(loadingScreen);
 		Add<SceneLoader>(loader, s => s._LoadingScreenObj = loadingScreen);
@@ -111,7 +126,7 @@ public static partial class SceneBuilders
 
 		GameObject uiRoot = UIRootWithCamera();
 
-		foreach (GameObject go in new[] { managers, time, loader, pool, assets, fireworks, uiRoot, topPanel })
+		foreach (GameObject go in new[] { managers, time, loadingScreen, loader, pool, assets, fireworks, uiRoot, topPanel })
 			go.SetActive(true);
 	}
 

@@ -4,7 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// What the screen shows: the active objects with their screen position through the main camera,
-/// each UILabel's text and each sprite's name. Also finds an active object by its hierarchy path.
+/// each UILabel's text and each sprite's name, then the texts of the immediate-mode GUI. Also
+/// finds an active object by its hierarchy path.
 /// </summary>
 public static class ScreenDump
 {
@@ -14,6 +15,10 @@ public static class ScreenDump
 		Camera cam = Camera.main;
 		foreach (GameObject root in EngineHost.Roots())
 			Walk(root.transform, root.name, prefix ?? "", cam, sb);
+		// What the OnGUI calls of the last frame showed over the scene (screen GUI lists only these).
+		if ("GUI".StartsWith(prefix ?? ""))
+			foreach (string text in GUI.HostShown)
+				sb.Append("GUI \"" + (text ?? "").Replace("\n", "\\n") + "\"\n");
 		return sb.ToString();
 	}
 

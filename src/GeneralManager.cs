@@ -98,7 +98,8 @@ public class GeneralManager : EventDispatcher
 
 	/// <summary>
 	/// Runs the local part of the boot (A.4 steps 3 to 7) before any other Start: the debug prefs
-	/// wipe, the sound settings, the config tables, the profile and the text table.
+	/// wipe, the sound settings, the config tables, the profile, the text table and the build
+	/// manifest (HiddenBuildInfoButton shows it).
 	/// </summary>
 	void Awake()
 	{
@@ -121,6 +122,7 @@ public class GeneralManager : EventDispatcher
 		Config config = Config.Instance;
 		PlayerProfile profile = PlayerProfile.Instance;
 		TextManager.Instance.ForceInit();
+		BuildMachine.BuildManifest.LoadManifest();
 	}
 
 	/// <summary>

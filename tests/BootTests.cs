@@ -11,6 +11,7 @@ public class BootTests
 			string first = run.Play("wait 3");
 			Assert.Contains("Finished Loading Async. Scene: GameMode", first);
 			Assert.Equal("1", run.Pref(PrefsIDs.PREFS_GAME_INITIALIZED));
+			Assert.Contains("GCM Registered!!! local-registration", first);
 			Assert.Equal("100", run.Pref(PrefsIDs.START_GOLD_ADDED_AMOUNT));
 
 			string second = run.Play("wait 3");

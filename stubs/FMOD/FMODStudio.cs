@@ -56,7 +56,7 @@ namespace FMOD.Studio
 		}
 	}
 
-	/// <summary>A silent event: it only keeps whether it was started or stopped.</summary>
+	/// <summary>A silent event: it keeps whether it was started or stopped and logs its starts.</summary>
 	public class EventInstance
 	{
 		private readonly string _Path;
@@ -67,8 +67,10 @@ namespace FMOD.Studio
 			_Path = path;
 		}
 
+		/// <summary>Plays nothing; the start is written to the log (the run's trace of the audio cues).</summary>
 		public RESULT start()
 		{
+			UnityEngine.Debug.Log("FMOD start " + _Path);
 			_State = PLAYBACK_STATE.PLAYING;
 			return RESULT.OK;
 		}

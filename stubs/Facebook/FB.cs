@@ -11,8 +11,9 @@ namespace Facebook.Unity
 	/// environment variables FB_USER_ID and FB_USER_NAME (defaults "10000000001" and "Local Player");
 	/// the sign-in is remembered in PlayerPrefs as the SDK remembers its token on the device, until
 	/// LogOut. Graph calls answer from that user and from <see cref="LocalFriends"/> (empty unless the
-	/// host or a test sets it); picture URLs are empty. App requests and invites answer with a request
-	/// id and the given recipients (else the local friends; with nobody to send to, as cancelled).
+	/// environment variable FB_FRIENDS or a test sets it); picture URLs are empty. App requests and
+	/// invites answer with a request id and the given recipients (else the local friends; with nobody
+	/// to send to, as cancelled).
 	/// Every callback is invoked before the call returns.
 	/// </summary>
 	public static class FB
@@ -25,8 +26,33 @@ namespace Facebook.Unity
 		private static int _RequestCounter;
 		private static readonly List<string> _Permissions = new List<string>();
 
-		/// <summary>Friends the local user has (id, name) for Graph answers and dialogs; set by the host or a test.</summary>
-		public static IList<KeyValuePair<string, string>> LocalFriends { get; set; }
+		private static IList<KeyValuePair<string, string>> _LocalFriends;
+
+		/// <summary>
+		/// Friends the local user has (id, name) for Graph answers and dialogs; set by a test, else
+		/// read from the environment variable FB_FRIENDS ("id:name,id:name").
+		/// </summary>
+		public static IList<KeyValuePair<string, string>> LocalFriends
+		{
+			get { return _LocalFriends ?? friendsFromEnvironment(); }
+			set { _LocalFriends = value; }
+		}
+
+		private static IList<KeyValuePair<string, string>> friendsFromEnvironment()
+		{
+			string text = Environment.GetEnvironmentVariable("FB_FRIENDS");
+			if (string.IsNullOrEmpty(text))
+				return null;
+			List<KeyValuePair<string, string>> friends = new List<KeyValuePair<string, string>>();
+			foreach (string entry in text.Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				int colon = entry.IndexOf(':');
+				string id = (colon < 0 ? entry : entry.Substring(0, colon)).Trim();
+				if (id.Length > 0)
+					friends.Add(new KeyValuePair<string, string>(id, colon < 0 ? id : entry.Substring(colon + 1).Trim()));
+			}
+			return friends;
+		}
 
 		public static string AppId
 		{
@@ -43,7 +69,7 @@ namespace Facebook.Unity
 			_Initialized = true;
 			string remembered = PlayerPrefs.GetString(PREFS_SIGNED_IN, string.Empty);
 			if (remembered.Length > 0 && remembered == userId())
-				AccessToken.CurrentAccessToken = new AccessToken(remembered);
+				AccessToken.CurrentAccessToken = new AccessToken(remembered, firstName(userName()));
 			if (onInitComplete != null)
 				onInitComplete();
 		}
@@ -63,7 +89,7 @@ namespace Facebook.Unity
 			_Permissions.Clear();
 			if (permissions != null)
 				_Permissions.AddRange(permissions);
-			AccessToken token = new AccessToken(userId());
+			AccessToken token = new AccessToken(userId(), firstName(userName()));
 			AccessToken.CurrentAccessToken = token;
 			PlayerPrefs.SetString(PREFS_SIGNED_IN, token.UserId);
 			if (callback != null)

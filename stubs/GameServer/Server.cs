@@ -169,6 +169,25 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>
+		/// Puts a message into a player's inbox as send_item_request would, e.g. an invite reward (5),
+		/// which no client sends; false when either player is unknown.
+		/// </summary>
+		public bool SendItem(string senderFbId, string receiverFbId, int itemType)
+		{
+			lock (_Lock)
+			{
+				Account sender = findByFbId(senderFbId);
+				Account receiver = findByFbId(receiverFbId);
+				if (sender == null || receiver == null)
+				{
+					return false;
+				}
+				receiver.Inbox.Add(new Message { Id = (_NextMessageId++).ToString(), ItemType = itemType, SenderFbId = sender.FbId });
+				return true;
+			}
+		}
+
 		private static int freePort()
 		{
 			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);

@@ -1,16 +1,23 @@
-// Stand-in for the GCM (Google Cloud Messaging) Android push plug-in: nothing registers and no message arrives.
+// Stand-in for the GCM (Google Cloud Messaging) Android push plug-in: registration answers with a local id; no message arrives.
 using System;
 using System.Collections.Generic;
 
-/// <summary>Accepts the set-up calls and does nothing; no push message is ever delivered.</summary>
+/// <summary>
+/// Keeps the callbacks; Register answers at once through the registered callback with a local
+/// registration id (no push service is reached), and no push message is ever delivered.
+/// </summary>
 public static class GCM
 {
+	private static Action<string> _OnRegistered;
+
 	public static void Initialize()
 	{
 	}
 
 	public static void Register(params string[] senderIds)
 	{
+		if (_OnRegistered != null)
+			_OnRegistered("local-registration");
 	}
 
 	public static void ShowToast(string message)
@@ -28,6 +35,7 @@ public static class GCM
 
 	public static void SetRegisteredCallback(Action<string> onRegistered)
 	{
+		_OnRegistered = onRegistered;
 	}
 
 	public static void SetUnregisteredCallback(Action<string> onUnregistered)

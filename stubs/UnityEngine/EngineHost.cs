@@ -10,7 +10,7 @@ namespace UnityEngine
 	/// Plays the engine's part for the host and the tests: the scene's root objects, the
 	/// lifecycle messages, coroutines, Invokes, end-of-frame destroys and scene loading.
 	/// One Frame: scene activation (a pending LoadLevelAsync), Start for new behaviours, Update,
-	/// coroutines, Invokes, LateUpdate, WaitForEndOfFrame, destroys, then Input.HostEndFrame().
+	/// coroutines, Invokes, LateUpdate, OnGUI, WaitForEndOfFrame, destroys, then Input.HostEndFrame().
 	/// An exception thrown by a game callback is logged and the frame goes on, unless
 	/// ThrowOnException is set (tests).
 	/// </summary>
@@ -142,6 +142,14 @@ namespace UnityEngine
 					if (mb._EnabledSent && mb._Started && !mb._IsDestroyed && mb._Msgs.LateUpdate != null)
 					{
 						Call(mb, mb._Msgs.LateUpdate, null);
+					}
+				}
+				GUI.HostBeginPass();
+				foreach (MonoBehaviour mb in _Behaviours.ToArray())
+				{
+					if (mb._EnabledSent && mb._Started && !mb._IsDestroyed && mb._Msgs.OnGUI != null)
+					{
+						Call(mb, mb._Msgs.OnGUI, null);
 					}
 				}
 				RunCoroutines(true);

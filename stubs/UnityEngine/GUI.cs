@@ -1,26 +1,44 @@
 // Stand-in for Unity's immediate-mode GUI: GUI, GUISkin, GUIStyle, GUIStyleState, GUIContent, TextAnchor, FontStyle (engine not available here).
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	/// <summary>
-	/// Immediate-mode GUI calls; nothing is drawn and no button is ever pressed.
+	/// Immediate-mode GUI calls: nothing is drawn; the texts of the current pass are kept for the
+	/// host (HostShown), and a button is pressed by a touch that ends inside it.
 	/// </summary>
 	public static class GUI
 	{
 		private static readonly GUISkin _Skin = new GUISkin();
+		private static readonly List<string> _Shown = new List<string>();
 
 		public static GUISkin skin { get { return _Skin; } }
 
+		/// <summary>Host side: the texts that the GUI pass of the last frame showed, in order.</summary>
+		public static List<string> HostShown { get { return new List<string>(_Shown); } }
+
+		/// <summary>Host side, called by the engine before each frame's OnGUI calls.</summary>
+		public static void HostBeginPass()
+		{
+			_Shown.Clear();
+		}
+
 		public static void Box(Rect position, string text, GUIStyle style)
 		{
+			_Shown.Add(text);
 		}
 
 		public static void Box(Rect position, GUIContent content, GUIStyle style)
 		{
+			_Shown.Add(content != null ? content.text : null);
 		}
 
+		/// <summary>True in the frame that finger 0 (the mouse) is lifted inside the button (GUI y runs down from the top).</summary>
 		public static bool Button(Rect position, string text, GUIStyle style)
 		{
-			return false;
+			_Shown.Add(text);
+			Vector3 mouse = Input.mousePosition;
+			return Input.GetMouseButtonUp(0) && position.Contains(new Vector2(mouse.x, Screen.height - mouse.y));
 		}
 	}
 

@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal MethodInfo Start;
 		internal MethodInfo Update;
 		internal MethodInfo LateUpdate;
+		internal MethodInfo OnGUI;
 		internal MethodInfo OnDisable;
 		internal MethodInfo OnDestroy;
 		internal MethodInfo OnLevelWasLoaded;
@@ -38,6 +39,7 @@ namespace UnityEngine
 					m.Start = Find(type, "Start", Type.EmptyTypes);
 					m.Update = Find(type, "Update", Type.EmptyTypes);
 					m.LateUpdate = Find(type, "LateUpdate", Type.EmptyTypes);
+					m.OnGUI = Find(type, "OnGUI", Type.EmptyTypes);
 					m.OnDisable = Find(type, "OnDisable", Type.EmptyTypes);
 					m.OnDestroy = Find(type, "OnDestroy", Type.EmptyTypes);
 					m.OnLevelWasLoaded = Find(type, "OnLevelWasLoaded", new Type[] { typeof(int) });

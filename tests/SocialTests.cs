@@ -1,0 +1,121 @@
+using System;
+using Xunit;
+
+/// <summary>
+/// Facebook connect with the account kept on the game's server, friends, the inbox and road block
+/// keys: the host as a process, the server stand-in in this one.
+/// </summary>
+public class SocialTests : IDisposable
+{
+	const string SIDE_BAR = "UI Root/Camera/HudCamera/SettingsButtonMap";
+	readonly GameServer.Server _Server = new GameServer.Server();
+	readonly System.IO.StringWriter _ServerLog = new System.IO.StringWriter();
+
+	public SocialTests()
+	{
+		_Server.Log = _ServerLog;
+		_Server.Start(0);
+	}
+
+	public void Dispose()
+	{
+		_Server.Dispose();
+	}
+
+	HostRun Player(string fbId, string name, string stars, string scores, string friends = null)
+	{
+		var run = new HostRun();
+		run.Env["GAME_SERVER_URL"] = _Server.BaseUrl;
+		run.Env["FB_USER_ID"] = fbId;
+		run.Env["FB_USER_NAME"] = name;
+		if (friends != null)
+			run.Env["FB_FRIENDS"] = friends;
+		run.SetPrefs((PrefsIDs.PREFS_GAME_INITIALIZED, 1), (PrefsIDs.LEVEL_PROGRESSION, stars), (PrefsIDs.LEVEL_HIGHSCORE, scores),
+			("starter_pack_POPUP_SHOWN", 1), ("daily_reward_last_awarded_day", (DateTime.UtcNow - DateTime.MinValue).Days));
+		return run;
+	}
+
+	/// <summary>The side bar's Facebook button, then the invite offer that greets a connected player closed.</summary>
+	static readonly string[] Connect =
+	{
+		"wait 4", "click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/FacebookButton", "wait 5",
+		"click UI Root/Camera/InviteSpamPopup/CloseButton", "wait 1",
+	};
+
+	static string[] Then(params string[] lines)
+	{
+		var all = new System.Collections.Generic.List<string>(Connect);
+		all.AddRange(lines);
+		return all.ToArray();
+	}
+
+	[Fact]
+	public void ConnectMergesTheServersProgressAndDisconnectForgetsTheAccount()
+	{
+		_Server.AddAccount("111", "Alice", 1000, 2000, 1500);
+		using (var run = Player("111", "Alice", "1", "500"))
+		{
+			run.Play(Then("click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/FacebookButton", "wait 2",
+				"click UI Root/Camera/DisconnectPopup/LeftButton", "wait 3"));
+			Assert.Contains("fb_connect_request", _ServerLog.ToString());
+			Assert.Equal("1000,2000,1500", run.Pref(PrefsIDs.LEVEL_HIGHSCORE));
+			Assert.Equal("", run.Pref("PlayerUid"));
+			Assert.Equal("1", run.Pref("Logout"));
+		}
+	}
+
+	[Fact]
+	public void FriendsScoresShowInThePreGamePopup()
+	{
+		_Server.AddAccount("222", "Bob", 1500);
+		using (var run = Player("111", "Alice", "3,3,2", "1000,2000,1500"))
+		{
+			string output = run.Play(Then("click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button1", "wait 3",
+				"screen UI Root/Camera/PreGamePopup/FriendsHighscores/UsersList"));
+			Assert.Contains("get_fb_top_scores_at_level_request", _ServerLog.ToString());
+			int bob = output.IndexOf("label=\"Bob\"");
+			Assert.True(bob > 0 && output.IndexOf("label=\"1500\"") > 0 && bob < output.IndexOf("label=\"Alice\""));
+		}
+	}
+
+	[Fact]
+	public void AHeartInTheInboxIsAcceptedAndAskingForHeartsReachesTheFriend()
+	{
+		_Server.AddAccount("111", "Alice");
+		_Server.AddAccount("222", "Bob");
+		Assert.True(_Server.SendItem("222", "111", 0));
+		using (var run = Player("111", "Alice", "3,3,2", "1000,2000,1500", "222:Bob"))
+		{
+			// Three hearts, and the heart shop's tutorial seen.
+			run.SetPrefs((PrefsIDs.PREFS_HEART_AMOUNT, 3), ("tutorial_completed_-1", 2));
+			run.Play(Then("click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/InboxButton", "wait 3",
+				"click UI Root/Camera/InboxPopup/InboxList/1/_AcceptButton", "wait 3",
+				"click UI Root/Camera/TopPanel/_AddHeartButton", "wait 2", "click UI Root/Camera/GetHeartsPopup/AskButton", "wait 2"));
+			Assert.Equal("4", run.Pref(PrefsIDs.PREFS_HEART_AMOUNT));
+			Assert.Contains("used_items_request", _ServerLog.ToString());
+			Assert.Matches("send_item_request .*\"item_type\":\"1\"", _ServerLog.ToString());
+		}
+	}
+
+	[Fact]
+	public void ThreeFriendsKeysOpenTheRoadBlock()
+	{
+		string done = string.Join(",", new string[24]).Replace(",", "3,") + "3";
+		using (var run = Player("333", "Carol", done, done.Replace("3", "1000")))
+		{
+			run.SetPrefs(("start_award_last_stars", 72), ("last_boss_level_reward", 23), ("roadBlock_Active_23", 1),
+				("roadBlock_Time_Remaining_23", DateTime.Now.AddHours(20).ToBinary().ToString()));
+			_Server.AddAccount("333", "Carol");
+			foreach (string friend in new[] { "111", "222", "444" })
+			{
+				_Server.AddAccount(friend, "Friend" + friend);
+				Assert.True(_Server.SendItem(friend, "333", 2)); // 2: a key, the answer to a key request
+			}
+			run.Play(Then("click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/InboxButton", "wait 3",
+				"click UI Root/Camera/InboxPopup/InboxList/1/_AcceptButton", "wait 2",
+				"click UI Root/Camera/InboxPopup/InboxList/2/_AcceptButton", "wait 2",
+				"click UI Root/Camera/InboxPopup/InboxList/3/_AcceptButton", "wait 3"));
+			Assert.Equal("0", run.Pref("roadBlock_Active_23"));
+		}
+	}
+}
