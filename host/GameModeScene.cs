@@ -32,6 +32,10 @@ public static partial class SceneBuilders
 		holders.BossAttackAnchor = Go("BossAttackAnchor", ui);
 		Add<UIAnchor>(holders.BossAttackAnchor);
 
+		GameObject cheat = Go("WinCheatButton", ui);
+		Add<BoxCollider>(cheat);
+		InspectorCall.Wire(cheat, Add<WinCheatButton>(cheat), "winCheat");
+
 		InGameView view = Add<InGameView>(uiRoot);
 		view._UIRoot = root;
 		view._ConsuButtons = new ConsumableButtonGameNew[CONSU_BUTTONS];
@@ -211,6 +215,12 @@ public static partial class SceneBuilders
 		EngineHost.RegisterAsset("Popups/HelpPackPopup", HelpPackPopupPrefab());
 		EngineHost.RegisterAsset("Popups/ConfirmHelperCancelPopup", ConfirmHelperCancelPopupPrefab());
 		EngineHost.RegisterAsset("Popups/ConfirmXCPopup", ConfirmXCPopupPrefab());
+		BlankPopup<QuitLevelPopup>(PopupManager.POPUP_QUIT_LEVEL, (p, go) =>
+		{
+			WiredButton(go, "LeftButton", p, "leftClicked");
+			WiredButton(go, "MiddleButton", p, "middleClicked");
+			WiredButton(go, "RightButton", p, "rightClicked");
+		});
 	}
 
 	/// <summary>A popup with its panel, title and the close button the scene wired to closePressed.</summary>

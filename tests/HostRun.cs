@@ -114,6 +114,17 @@ public sealed class HostRun : IDisposable
 		}
 	}
 
+	/// <summary>The saved prefs whose keys start with the prefix, by key.</summary>
+	public Dictionary<string, string> Prefs(string prefix)
+	{
+		var found = new Dictionary<string, string>();
+		using (var doc = JsonDocument.Parse(File.ReadAllText(PrefsFile)))
+			foreach (JsonProperty p in doc.RootElement.EnumerateObject())
+				if (p.Name.StartsWith(prefix))
+					found[p.Name] = p.Value[1].GetString();
+		return found;
+	}
+
 	/// <summary>Writes prefs before a start, as an earlier session would have left them.</summary>
 	public void SetPrefs(params (string key, object value)[] prefs)
 	{
