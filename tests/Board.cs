@@ -20,15 +20,18 @@ public static class Board
 		return tiles;
 	}
 
-	/// <summary>A drag line through three neighbouring tiles of one colour (diagonals count), or null.</summary>
-	public static string ChainOfThree(string screen)
+	/// <summary>
+	/// A drag line through three neighbouring tiles of one colour (diagonals count), one of them on
+	/// the screen row given (any row when null), of the colour given (any when null), or null.
+	/// </summary>
+	public static string ChainOfThree(string screen, int? row = null, string colour = null)
 	{
 		var tiles = Tiles(screen);
 		Func<(int x, int y, string kind), (int x, int y, string kind), bool> next = (a, b) =>
 			(a.x != b.x || a.y != b.y) && Math.Abs(a.x - b.x) <= 100 && Math.Abs(a.y - b.y) <= 90;
 		foreach (var a in tiles)
 		{
-			if (Array.IndexOf(COLOURS, a.kind) < 0)
+			if (Array.IndexOf(COLOURS, a.kind) < 0 || (colour != null && a.kind != colour))
 				continue;
 			foreach (var b in tiles)
 			{
@@ -36,7 +39,7 @@ public static class Board
 					continue;
 				foreach (var c in tiles)
 				{
-					if (c.kind == a.kind && next(b, c) && (c.x != a.x || c.y != a.y))
+					if (c.kind == a.kind && next(b, c) && (c.x != a.x || c.y != a.y) && (row == null || a.y == row || b.y == row || c.y == row))
 						return string.Format(CultureInfo.InvariantCulture, "drag {0} {1} {2} {3} {4} {5}", a.x, a.y, b.x, b.y, c.x, c.y);
 				}
 			}

@@ -2,8 +2,9 @@ using System;
 using Xunit;
 
 /// <summary>
-/// Facebook connect with the account kept on the game's server, friends, the inbox and road block
-/// keys: the host as a process, the server stand-in in this one.
+/// The server's jobs from the start: the server time, the old-client notice, Facebook connect with
+/// the account kept on the server, friends, the inbox and road block keys; the host as a process,
+/// the server stand-in in this one.
 /// </summary>
 public class SocialTests : IDisposable
 {
@@ -47,6 +48,19 @@ public class SocialTests : IDisposable
 		var all = new System.Collections.Generic.List<string>(Connect);
 		all.AddRange(lines);
 		return all.ToArray();
+	}
+
+	[Fact]
+	public void TheStartGetsTheServerTimeAndAnOldClientIsToldToUpdate()
+	{
+		_Server.MinimumClientVersion = 2;
+		using (var run = Player("111", "Alice", "3,3,2", "1000,2000,1500"))
+		{
+			string output = run.Play("wait 4", "screen UI Root/Camera/ClientVersionErrorPopup");
+			Assert.Contains("get_server_time_request", _ServerLog.ToString());
+			Assert.Contains("get_config_patch_request", _ServerLog.ToString());
+			Assert.Contains("UI Root/Camera/ClientVersionErrorPopup", output);
+		}
 	}
 
 	[Fact]

@@ -1,0 +1,66 @@
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>The special tiles' jobs from the start, on the levels that hold them.</summary>
+public class SpecialTileTests
+{
+	static HostRun Veteran(int levelId)
+	{
+		var run = new HostRun();
+		string stars = string.Join(",", System.Linq.Enumerable.Repeat("3", 80));
+		run.SetPrefs((PrefsIDs.PREFS_GAME_INITIALIZED, 1), (PrefsIDs.LEVEL_PROGRESSION, stars), ("start_award_last_stars", 240),
+			("last_boss_level_reward", 79), ("starter_pack_POPUP_SHOWN", 1), ("tutorial_completed_" + levelId, 511),
+			("daily_reward_last_awarded_day", (System.DateTime.UtcNow - System.DateTime.MinValue).Days));
+		run.Start();
+		run.Send("wait 3");
+		run.Send("click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button" + (levelId + 1));
+		run.Send("wait 1");
+		run.Send("click UI Root/Camera/PreGamePopup/PlayButton");
+		run.Send("wait 6");
+		return run;
+	}
+
+	static string Goal(HostRun run)
+	{
+		return Regex.Match(run.Screen("UI Root/Camera/TopRight/Objectives/Objective1/_ScoreLabel"), "label=\"(\\d+)\"").Groups[1].Value;
+	}
+
+	[Fact]
+	public void ChainsBesideTheIceBreakItTowardsTheGoal()
+	{
+		// Level 10 (id 9): seven cells of ice on the bottom row; the row above it is at screen y 295.
+		using (var run = Veteran(9))
+		{
+			Assert.Equal("7", Goal(run));
+			for (int turn = 0; turn < 5 && Goal(run) == "7"; turn++)
+			{
+				string chain = Board.ChainOfThree(run.Screen("UI Root/Camera/Grid"), 295);
+				if (chain == null)
+					chain = Board.ChainOfThree(run.Screen("UI Root/Camera/Grid"));
+				run.Send(chain);
+				run.Send("wait 4");
+			}
+			Assert.True(int.Parse(Goal(run)) < 7);
+			run.Stop();
+		}
+	}
+
+	[Fact]
+	public void ChainsOfTheBossColoursWearTheBossDown()
+	{
+		// Level 24 (id 23): the first boss, whose colour is yellow.
+		using (var run = Veteran(23))
+		{
+			string health = run.Screen("UI Root/Camera/TopLeft/BossHealth/label");
+			Assert.Contains("label=\"100%\"", health);
+			for (int turn = 0; turn < 8 && run.Screen("UI Root/Camera/TopLeft/BossHealth/label") == health; turn++)
+			{
+				string board = run.Screen("UI Root/Camera/Grid");
+				run.Send(Board.ChainOfThree(board, null, "YELLOW") ?? Board.ChainOfThree(board));
+				run.Send("wait 5");
+			}
+			Assert.NotEqual(health, run.Screen("UI Root/Camera/TopLeft/BossHealth/label"));
+			run.Stop();
+		}
+	}
+}
