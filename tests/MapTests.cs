@@ -144,6 +144,20 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheStarterPackOfferedOnArrivalIsAnsweredUnpaid()
+	{
+		using (var run = new HostRun())
+		{
+			run.SetPrefs((PrefsIDs.PREFS_GAME_INITIALIZED, 1));
+			string output = run.Play("wait 3", "screen UI Root/Camera/StarterPackPopup/_TitleLabel",
+				"click UI Root/Camera/StarterPackPopup/MiddleButton", "wait 2");
+			Assert.Contains("StarterPackPopup/_TitleLabel @(320,568) label=\"Starter pack\"", output);
+			Assert.Contains("Payments: onUnibillPurchaseFailed: iap_starter_pack", output);
+			Assert.Equal("100", run.Pref("unibill.currency.gold"));
+		}
+	}
+
+	[Fact]
 	public void TheBackKeyAsksAndQuitsTheGame()
 	{
 		using (var run = ReturningPlayer())

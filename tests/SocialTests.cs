@@ -79,6 +79,19 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void TheInviteOfferInvitesTheFriendsChosen()
+	{
+		using (var run = Player("111", "Alice", "3,3,2", "1000,2000,1500", "222:Bob,555:Eve"))
+		{
+			string output = run.Play("wait 4", "click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/FacebookButton", "wait 5",
+				"click UI Root/Camera/InviteSpamPopup/FBConnectButton", "wait 2", "click UI Root/Camera/InvitePopup/CheckBox",
+				"click UI Root/Camera/InvitePopup/ActionButton", "wait 2");
+			Assert.Contains("\"to\":[\"222\",\"555\"]", output);
+			Assert.Contains("Analytics: Invitation", output);
+		}
+	}
+
+	[Fact]
 	public void FriendsScoresShowInThePreGamePopup()
 	{
 		_Server.AddAccount("222", "Bob", 1500);
