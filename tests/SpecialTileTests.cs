@@ -4,7 +4,8 @@ using Xunit;
 /// <summary>The special tiles' jobs from the start, on the levels that hold them.</summary>
 public class SpecialTileTests
 {
-	static HostRun Veteran(int levelId)
+	/// <summary>A player with every level done, playing the level again (its tutorial seen).</summary>
+	static HostRun Veteran(int levelId, int map = 1)
 	{
 		var run = new HostRun();
 		string stars = string.Join(",", System.Linq.Enumerable.Repeat("3", 80));
@@ -13,7 +14,7 @@ public class SpecialTileTests
 			("daily_reward_last_awarded_day", (System.DateTime.UtcNow - System.DateTime.MinValue).Days));
 		run.Start();
 		run.Send("wait 3");
-		run.Send("click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button" + (levelId + 1));
+		run.Send("click UI Root/NGUIMapStaticPanel/MapView" + map + "(Clone).Button" + (levelId + 1));
 		run.Send("wait 1");
 		run.Send("click UI Root/Camera/PreGamePopup/PlayButton");
 		run.Send("wait 6");
@@ -41,6 +42,21 @@ public class SpecialTileTests
 				run.Send("wait 4");
 			}
 			Assert.True(int.Parse(Goal(run)) < 7);
+			run.Stop();
+		}
+	}
+
+	[Fact]
+	public void ChainsWearTheSuperGrumpyDown()
+	{
+		// Level 48 (id 47, on the third map): a super grumpy that every colour hurts.
+		using (var run = Veteran(47, 3))
+		{
+			string health = run.Screen("UI Root/Camera/TopLeft/BossHealth/label");
+			Assert.Contains("label=\"100%\"", health);
+			run.Send(Board.ChainOfThree(run.Screen("UI Root/Camera/Grid")));
+			run.Send("wait 5");
+			Assert.NotEqual(health, run.Screen("UI Root/Camera/TopLeft/BossHealth/label"));
 			run.Stop();
 		}
 	}
