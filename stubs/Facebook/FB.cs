@@ -135,16 +135,6 @@ namespace Facebook.Unity
 			}
 		}
 
-		/// <summary>Tests: forget the sign-in, the friends and the initialisation.</summary>
-		public static void HostReset()
-		{
-			_Initialized = false;
-			_RequestCounter = 0;
-			_Permissions.Clear();
-			LocalFriends = null;
-			AccessToken.CurrentAccessToken = null;
-		}
-
 		private static string userId()
 		{
 			string id = Environment.GetEnvironmentVariable("FB_USER_ID");

@@ -109,18 +109,6 @@ public static class Unibiller
 		return true;
 	}
 
-	/// <summary>Tests: forget items, approvals, listeners and the initialisation (the ledger stays in PlayerPrefs).</summary>
-	public static void HostReset()
-	{
-		_Items.Clear();
-		_Approved.Clear();
-		Initialised = false;
-		onBillerReady = null;
-		onPurchaseCompleteEvent = null;
-		onPurchaseFailed = null;
-		onPurchaseCancelled = null;
-	}
-
 	private static void setBalance(string currencyIdentifier, decimal balance)
 	{
 		PlayerPrefs.SetString(CURRENCY_KEY + currencyIdentifier, balance.ToString(CultureInfo.InvariantCulture));

@@ -196,6 +196,7 @@ namespace UnityEngine
 			Time.Reset();
 			Application.Reset();
 			PlayerPrefs.Reset();
+			Input.HostReset();
 			QuitRequested = false;
 		}
 

@@ -15,12 +15,11 @@ namespace UnityEngine
 	/// can poll it (or yield the WWW) without blocking the frame loop. Response header names are upper-cased,
 	/// as Unity 5 gives them. Only loopback hosts are reached; any other host ends in an error.
 	/// </summary>
-	public class WWW : IDisposable
+	public class WWW
 	{
 		private static readonly HttpClient _Client = new HttpClient(new HttpClientHandler { UseProxy = false, AllowAutoRedirect = true }) { Timeout = TimeSpan.FromSeconds(60) };
 
 		private readonly string _Url;
-		private readonly CancellationTokenSource _Cancel = new CancellationTokenSource();
 		private volatile bool _IsDone;
 		private string _Error;
 		private byte[] _Bytes = new byte[0];
@@ -78,9 +77,9 @@ namespace UnityEngine
 			try
 			{
 				using (request)
-				using (HttpResponseMessage response = await _Client.SendAsync(request, _Cancel.Token).ConfigureAwait(false))
+				using (HttpResponseMessage response = await _Client.SendAsync(request).ConfigureAwait(false))
 				{
-					byte[] body = await response.Content.ReadAsByteArrayAsync(_Cancel.Token).ConfigureAwait(false);
+					byte[] body = await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
 					Dictionary<string, string> headers = new Dictionary<string, string>();
 					headers["STATUS"] = "HTTP/" + response.Version + " " + (int)response.StatusCode + " " + response.ReasonPhrase;
 					foreach (KeyValuePair<string, IEnumerable<string>> pair in response.Headers)
@@ -183,19 +182,6 @@ namespace UnityEngine
 				}
 				return _Texture;
 			}
-		}
-
-		public void Dispose()
-		{
-			if (!_IsDone)
-			{
-				_Cancel.Cancel();
-			}
-		}
-
-		public static string EscapeURL(string s)
-		{
-			return s == null ? null : WebUtility.UrlEncode(s);
 		}
 
 		public static string UnEscapeURL(string s)
