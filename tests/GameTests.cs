@@ -72,6 +72,21 @@ public class GameTests
 	}
 
 	[Fact]
+	public void BackingUpToTwoTilesCollectsNothingAndCostsNoMove()
+	{
+		using (var run = Player())
+		{
+			Start(run);
+			string[] chain = Board.ChainOfThree(run.Screen("UI Root/Camera/Grid")).Split(' ');
+			// Through the three tiles, then back onto the second: the third leaves the chain.
+			run.Send(string.Join(" ", chain) + " " + chain[3] + " " + chain[4]);
+			run.Send("wait 4");
+			Assert.Equal("20", Moves(run));
+			run.Stop();
+		}
+	}
+
+	[Fact]
 	public void AWonLevelSavesItsStarsAndScoreAndNextGoesBackToTheMap()
 	{
 		using (var run = Player())
