@@ -103,20 +103,7 @@ public class SettingsButtonGame : SettingsButtonBase
 	/// </summary>
 	public static void gameToMapPressed(IBaseEvent e = null)
 	{
-		if (GameManager.instance == null || GameManager.instance.game == null || PopupManager.instance.isPopupOpen())
-		{
-			return;
-		}
-
-		QuitLevelPopup popup = PopupManager.instance.openPopup<QuitLevelPopup>(PopupManager.POPUP_QUIT_LEVEL);
-		popup.setParams(
-			TextManager.Instance.getText("TID_CONFIRM_QUIT_LEVEL_TITLE"),
-			TextManager.Instance.getText("TID_CONFIRM_QUIT_LEVEL_DESC"),
-			"melody_sad",
-			TextManager.Instance.getText("TID_BACK"),
-			TextManager.Instance.getText("TID_BUTTON_QUIT"),
-			null,
-			quitLevel);
+		askInLevel("TID_CONFIRM_QUIT_LEVEL", "melody_sad", "TID_BUTTON_QUIT", quitLevel);
 	}
 
 	/// <summary>
@@ -125,6 +112,15 @@ public class SettingsButtonGame : SettingsButtonBase
 	/// </summary>
 	public static void restartLevelPressed()
 	{
+		askInLevel("TID_CONFIRM_RESTART_LEVEL", "melody_quit", "TID_BUTTON_RESTART", restartLevel);
+	}
+
+	/// <summary>
+	/// The confirmation popup of a level in play: title and text from the TID prefix, Back on the
+	/// left and the action on the right.
+	/// </summary>
+	private static void askInLevel(string tidPrefix, string icon, string actionTid, GenericPopupBase.popupCallback action)
+	{
 		if (GameManager.instance == null || GameManager.instance.game == null || PopupManager.instance.isPopupOpen())
 		{
 			return;
@@ -132,13 +128,13 @@ public class SettingsButtonGame : SettingsButtonBase
 
 		QuitLevelPopup popup = PopupManager.instance.openPopup<QuitLevelPopup>(PopupManager.POPUP_QUIT_LEVEL);
 		popup.setParams(
-			TextManager.Instance.getText("TID_CONFIRM_RESTART_LEVEL_TITLE"),
-			TextManager.Instance.getText("TID_CONFIRM_RESTART_LEVEL_DESC"),
-			"melody_quit",
+			TextManager.Instance.getText(tidPrefix + "_TITLE"),
+			TextManager.Instance.getText(tidPrefix + "_DESC"),
+			icon,
 			TextManager.Instance.getText("TID_BACK"),
-			TextManager.Instance.getText("TID_BUTTON_RESTART"),
+			TextManager.Instance.getText(actionTid),
 			null,
-			restartLevel);
+			action);
 	}
 
 	private static void quitLevel(PopupBase p)
