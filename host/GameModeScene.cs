@@ -27,7 +27,9 @@ public static partial class SceneBuilders
 		GameScope holders = Add<GameScope>(scope);
 		holders.UIRoot = uiRoot;
 		holders.GridElementsHolder = Go("GridElements", ui);
-		holders.GridMinorElementsHolder = Go("GridMinorElements", ui);
+		// The badges' holder takes the tiles' positions inside the grid, so it sits, moves and
+		// scales with the grid's elements (GridRectangular.SetLocalPosition/SetLocalScale).
+		holders.GridMinorElementsHolder = Go("GridMinorElements", holders.GridElementsHolder);
 		holders.DreamcrackerHolder = Go("Dreamcracker", ui);
 		holders.BossAttackAnchor = Go("BossAttackAnchor", ui);
 		Add<UIAnchor>(holders.BossAttackAnchor);
@@ -287,7 +289,7 @@ public static partial class SceneBuilders
 		p._BoosterButtons = new ConsumableButtonPopup[CONSU_BUTTONS];
 		for (int i = 0; i < CONSU_BUTTONS; i++)
 		{
-			p._BoosterButtons[i] = BoosterButton(p._Boosters, "Booster" + (i + 1));
+			p._BoosterButtons[i] = BoosterButton(p._Boosters, "Button" + (i + 1));
 		}
 		p._PostBottom = Part("FriendsHighscores", popup);
 		return popup;

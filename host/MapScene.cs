@@ -418,7 +418,7 @@ public static partial class SceneBuilders
 		p._BoosterButtons = new ConsumableButtonPopup[5];
 		for (int i = 0; i < p._BoosterButtons.Length; i++)
 		{
-			p._BoosterButtons[i] = BoosterButton(boosters, "Booster" + (i + 1));
+			p._BoosterButtons[i] = BoosterButton(boosters, "Button" + (i + 1));
 		}
 
 		p._PreBottom = FriendsHighscores(popup, new Vector3(0f, -900f, 0f));

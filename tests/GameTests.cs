@@ -170,13 +170,36 @@ public class GameTests
 			run.Send("click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button3");
 			run.Send("wait 1");
 			for (int i = 1; i <= 3; i++)
-				run.Send("click UI Root/Camera/PreGamePopup/Boosters/Booster" + i);
+				run.Send("click UI Root/Camera/PreGamePopup/Boosters/Button" + i);
 			run.Send("click UI Root/Camera/PreGamePopup/PlayButton");
 			run.Send("wait 8");
 			Assert.Equal("25", Moves(run));
 			run.Stop();
 			Assert.Equal("1", run.Pref("extraMoves"));
 			Assert.Equal("1", run.Pref("grow"));
+		}
+	}
+
+	[Fact]
+	public void LevelElevensBoosterTutorialRunsFromItsButtonThroughTheBuyToPlay()
+	{
+		using (var run = Player(10))
+		{
+			run.Start();
+			run.Send("wait 3");
+			run.Send("click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button11");
+			run.Send("wait 3");
+			Assert.Contains("label=\"Pick a booster before you play.", run.Screen("UI Root/Camera/TutorialParent"));
+			run.Send("click UI Root/Camera/PreGamePopup/Boosters/Button1");
+			run.Send("wait 2");
+			run.Send("click UI Root/Camera/ConfirmXCPopup/MiddleButton");
+			run.Send("wait 3");
+			Assert.Contains("label=\"Selected boosters are used when you press Play.\"", run.Screen("UI Root/Camera/TutorialParent"));
+			run.Send("click UI Root/Camera/PreGamePopup/PlayButton");
+			run.Send("wait 8");
+			run.Stop();
+			Assert.Equal("1", run.Pref("tutorial_completed_10"));
+			Assert.Contains("Analytics: UseBooster id=grow", run.Output);
 		}
 	}
 

@@ -47,6 +47,33 @@ public class SpecialTileTests
 	}
 
 	[Fact]
+	public void AuraBadgesAreDrawnBesideTheirTilesInPortraitAndLandscape()
+	{
+		// Level 55 (id 54, on the third map): nine musical-aura cells, each with an "x2" badge.
+		using (var run = Veteran(54, 3))
+		{
+			foreach (string size in new[] { null, "size 1136 640" })
+			{
+				if (size != null)
+				{
+					run.Send(size);
+					run.Send("wait 2");
+				}
+				string screen = run.Screen("UI Root/Camera");
+				var tiles = Board.Tiles(screen);
+				var badges = Regex.Matches(screen, @"Multiplier2\(Clone\)/Img @\((-?\d+),(-?\d+)\)");
+				Assert.Equal(9, badges.Count);
+				// The badge's offset (80, -73) in the grid's units: 44, -40 on the portrait screen,
+				// 39, -36 once the grid is scaled for landscape.
+				int dx = size == null ? 44 : 39, dy = size == null ? -40 : -36;
+				foreach (Match b in badges)
+					Assert.Contains(tiles, t => System.Math.Abs(t.x + dx - int.Parse(b.Groups[1].Value)) <= 1 && System.Math.Abs(t.y + dy - int.Parse(b.Groups[2].Value)) <= 1);
+			}
+			run.Stop();
+		}
+	}
+
+	[Fact]
 	public void ChainsWearTheSuperGrumpyDown()
 	{
 		// Level 48 (id 47, on the third map): a super grumpy that every colour hurts.
