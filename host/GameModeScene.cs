@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 	/// InGameView and its HUD, and the music sheet, line, pool and melody objects. The HUD sits
 	/// under the UI camera, which is the main camera: its object is scaled to undo the UI root's
 	/// scale, so one unit below it is one unit of the 2048-high UI, as GameConnect.initTouchVars
-	/// assumes when it projects the grid's local positions.
+	/// assumes when it projects the grid's local position.
 	/// </summary>
 	static void BuildGameMode()
 	{

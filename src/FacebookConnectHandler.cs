@@ -546,16 +546,16 @@ public struct FacebookConnectHandler
     {
         // Prepare the level info
         int lastLevel   = GeneralManager.lastCompletedLevelID;
-        // One score per completed level; e.g. lastCompletedLevelID 3 sends scores of levels 0, 1
-        // and 2; a negative id gives an empty array.
-        int arraySize   = lastLevel;
+        // One score per completed level; e.g. lastCompletedLevelID 3 sends scores of levels 0, 1,
+        // 2 and 3; a negative id gives an empty array.
+        int arraySize   = lastLevel + 1;
 		if (arraySize < 0)
             arraySize   = 0;
 			
         int[] levelsArr    = new int[arraySize];
 		
         if (lastLevel > -1) {
-            for (int i = 0; i < GeneralManager.lastCompletedLevelID; i++)
+            for (int i = 0; i <= GeneralManager.lastCompletedLevelID; i++)
                 levelsArr[i] = GeneralManager.GetLevelHighScore(i);
         }
 		

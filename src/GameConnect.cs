@@ -255,8 +255,8 @@ public sealed class GameConnect : GameBase
 						gridLocalPosition = t.getParentLocalPos();
 						gridScreenPosBot = Camera.main.WorldToScreenPoint(gridLocalPosition);
 					
-						Vector3 bleft = Camera.main.WorldToScreenPoint(t.getLocalPos());
-						Vector3 upRight = Camera.main.WorldToScreenPoint(tRight.getLocalPos());
+						Vector3 bleft = Camera.main.WorldToScreenPoint(t.getWorldPos());
+						Vector3 upRight = Camera.main.WorldToScreenPoint(tRight.getWorldPos());
 						vecDif = upRight - bleft;
 						found = true;
 					} else {
@@ -265,8 +265,8 @@ public sealed class GameConnect : GameBase
 							gridLocalPosition = t.getParentLocalPos();
 							gridScreenPosBot = Camera.main.WorldToScreenPoint(gridLocalPosition);
 						
-							Vector3 bleft = Camera.main.WorldToScreenPoint(t.getLocalPos());
-							Vector3 upRight = Camera.main.WorldToScreenPoint(tRight.getLocalPos());
+							Vector3 bleft = Camera.main.WorldToScreenPoint(t.getWorldPos());
+							Vector3 upRight = Camera.main.WorldToScreenPoint(tRight.getWorldPos());
 							vecDif = upRight - bleft;
 							vecDif.x = -vecDif.x;
 							found = true;

@@ -144,7 +144,7 @@ public class Sales
 	{
 		if(hasSale()) {
 			TimeSpan o = timeLeft();
-			string time = string.Format("{0:D2}:{1:D2}:{2:D2}", o.Hours, o.Minutes, o.Seconds);
+			string time = string.Format("{0:D2}:{1:D2}:{2:D2}", (int)o.TotalHours, o.Minutes, o.Seconds);
 			return time;
 		}
 		return "00:00:00";

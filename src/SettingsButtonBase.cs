@@ -177,13 +177,13 @@ public abstract class SettingsButtonBase : InteractiveObject {
 
 	private void startDisconnect() {
 		int lastLevel = GeneralManager.lastCompletedLevelID;
-        lastLevel = Mathf.Max(0, lastLevel);
+        lastLevel = Mathf.Max(0, lastLevel + 1);
 		// The array holds one score per completed level. A value of -1 becomes an empty array,
 		// which is still sent.
 		int[] scoreArray = new int[lastLevel];
 
         if (GeneralManager.lastCompletedLevelID > -1) {
-            for (int i = 0; i < GeneralManager.lastCompletedLevelID; ++i) {
+            for (int i = 0; i <= GeneralManager.lastCompletedLevelID; ++i) {
                 scoreArray[i] = GeneralManager.GetLevelHighScore(i);
             }
         }

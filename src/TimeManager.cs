@@ -58,7 +58,7 @@ public class TimeManager : MonoBehaviour {
 				DateTime parsedTime;
 				if(DateTime.TryParse(dateStr, out parsedTime)) {
 					serverTime = parsedTime.ToUniversalTime();
-					clientDeltaTime = DateTime.Now.Subtract(serverTime.Value);
+					clientDeltaTime = TimeSpan.Zero;
 					result.FillData(Now());
 				}
 			}, delegate(ServiceResponse error) {

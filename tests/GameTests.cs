@@ -72,6 +72,20 @@ public class GameTests
 	}
 
 	[Fact]
+	public void InLandscapeAChainOverTheDrawnTilesCostsAMove()
+	{
+		using (var run = Player())
+		{
+			Start(run);
+			run.Send("size 1136 640");
+			run.Send("wait 2");
+			PlayAChain(run);
+			Assert.Equal("19", Moves(run));
+			run.Stop();
+		}
+	}
+
+	[Fact]
 	public void BackingUpToTwoTilesCollectsNothingAndCostsNoMove()
 	{
 		using (var run = Player())

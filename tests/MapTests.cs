@@ -144,6 +144,18 @@ public class MapTests
 	}
 
 	[Fact]
+	public void TheSalesTimerCountsTheWholeHoursLeft()
+	{
+		using (var run = ReturningPlayer())
+		{
+			// The 48-hour sale began an hour ago.
+			run.SetPrefs(("sale_time", DateTime.Now.AddHours(-1).ToBinary().ToString()), ("sale_id", 0));
+			string output = run.Play("wait 3", "screen UI Root/Camera/PromoPopup/_Time");
+			Assert.Contains("PromoPopup/_Time @(320,568) label=\"46:59:", output);
+		}
+	}
+
+	[Fact]
 	public void TheStarterPackOfferedOnArrivalIsAnsweredUnpaid()
 	{
 		using (var run = new HostRun())

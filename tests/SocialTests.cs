@@ -64,6 +64,33 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void TheRoadBlocksTimerRunsOnTheServersClock()
+	{
+		_Server.ClockOffset = TimeSpan.FromHours(30);
+		string done = string.Join(",", new string[24]).Replace(",", "3,") + "3";
+		using (var run = Player("111", "Alice", done, done.Replace("3", "1000")))
+		{
+			run.SetPrefs(("start_award_last_stars", 72), ("last_boss_level_reward", 23), ("roadBlock_Active_23", 1),
+				("roadBlock_Time_Remaining_23", DateTime.Now.AddHours(40).ToBinary().ToString()),
+				("daily_reward_last_awarded_day", (DateTime.UtcNow.AddHours(30) - DateTime.MinValue).Days));
+			string output = run.Play("wait 4", "drag 320 568 320 568", "wait 2", "screen UI Root/Camera/RoadBlockPopup/_HoursContentLabel");
+			// Ten hours left by the server's clock (forty by the device's).
+			Assert.Contains("_HoursContentLabel @(320,568) label=\"09\"", output);
+		}
+	}
+
+	[Fact]
+	public void AFirstConnectSendsTheScoreOfEveryLevelDone()
+	{
+		using (var run = Player("777", "Gus", "3,3,3,2,1", "1000,2000,1500,1200,900"))
+		{
+			run.SetPrefs(("start_award_last_stars", 12), ("last_boss_level_reward", 4));
+			run.Play(Connect);
+			Assert.Matches("fb_connect_request [^>]*\\{\"4\":\"?900\"?\\}", _ServerLog.ToString());
+		}
+	}
+
+	[Fact]
 	public void ConnectMergesTheServersProgressAndDisconnectForgetsTheAccount()
 	{
 		_Server.AddAccount("111", "Alice", 1000, 2000, 1500);
@@ -73,6 +100,9 @@ public class SocialTests : IDisposable
 				"click UI Root/Camera/DisconnectPopup/LeftButton", "wait 3"));
 			Assert.Contains("fb_connect_request", _ServerLog.ToString());
 			Assert.Equal("1000,2000,1500", run.Pref(PrefsIDs.LEVEL_HIGHSCORE));
+			// The disconnect sends the scores of the three levels now done (the request, before "->").
+			string disconnect = System.Linq.Enumerable.Last(_ServerLog.ToString().Split('\n'), l => l.Contains("update_and_get_account_info_request"));
+			Assert.Matches("^[^>]*\\{\"2\":\"?1500\"?\\}", disconnect);
 			Assert.Equal("", run.Pref("PlayerUid"));
 			Assert.Equal("1", run.Pref("Logout"));
 		}

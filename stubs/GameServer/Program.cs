@@ -6,7 +6,7 @@ using System.Threading;
 namespace GameServer
 {
 	/// <summary>
-	/// Usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N]. Listens on
+	/// Usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N] [--clock-offset HOURS]. Listens on
 	/// http://127.0.0.1:PORT/ (default 8080) until Ctrl+C.
 	/// </summary>
 	public static class Program
@@ -31,6 +31,10 @@ namespace GameServer
 				{
 					server.MinimumClientVersion = int.Parse(args[++i]);
 				}
+				else if (arg == "--clock-offset" && i + 1 < args.Length)
+				{
+					server.ClockOffset = TimeSpan.FromHours(double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
+				}
 				else if (arg == "--test-delay" && i + 1 < args.Length)
 				{
 					server.TestTakesTime = TimeSpan.FromSeconds(double.Parse(args[++i], System.Globalization.CultureInfo.InvariantCulture));
@@ -41,7 +45,7 @@ namespace GameServer
 				}
 				else
 				{
-					Console.Error.WriteLine("usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N]");
+					Console.Error.WriteLine("usage: GameServer [PORT] [--port PORT] [--config-patch FILE] [--test-delay SECONDS] [--min-client-version N] [--clock-offset HOURS]");
 					return 2;
 				}
 			}

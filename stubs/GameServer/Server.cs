@@ -82,6 +82,11 @@ namespace GameServer
 		public int MinimumClientVersion { get; set; }
 
 		/// <summary>
+		/// How far the server's clock (get_server_time_request) is ahead of the machine's.
+		/// </summary>
+		public TimeSpan ClockOffset { get; set; }
+
+		/// <summary>
 		/// Where each request is logged; nothing when null.
 		/// </summary>
 		public TextWriter Log { get; set; }
@@ -396,7 +401,7 @@ namespace GameServer
 				case 101:
 					return new JsonObject();
 				case 103:
-					return new JsonObject { ["utc_ts"] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'Z'") };
+					return new JsonObject { ["utc_ts"] = DateTime.UtcNow.Add(ClockOffset).ToString("yyyy-MM-dd'T'HH:mm:ss'Z'") };
 				default:
 					// validate_payment_request: no payment is validated here.
 					return null;
