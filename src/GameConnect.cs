@@ -2737,6 +2737,8 @@ public sealed class GameConnect : GameBase
             GeneralManager.ResetLevelFailCount(currentLevel.levelId);
 			GeneralManager.ResetLevelHelpPackCount(currentLevel.levelId);
             GeneralManager.SaveLevelProgression(currentLevel);
+			if (isBossLevel())
+				Achievements.instance.accumulateBy("DEFEAT_BOSS");
 			winBannerShown();
 		}
 		else

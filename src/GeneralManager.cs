@@ -991,6 +991,7 @@ public class GeneralManager : EventDispatcher
 		{
 			_ShowLevelUnlock = true;
 			tryStartRoadBlock(id);
+			Achievements.instance.accumulateBy("LEVEL_PROGRESS");
 		}
 
 		if (HasLevelsNotSavedToServer())

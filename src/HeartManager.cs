@@ -111,9 +111,18 @@ public class HeartManager
 		_Regenerating = false;
 	}
 
+	/// <summary>
+	/// Every heart gained since the last save (regenerated, refilled, given or with a slot) counts
+	/// towards the hearts achievement.
+	/// </summary>
 	private void save()
 	{
+		int gained = _Hearts - PlayerPrefs.GetInt(PrefsIDs.PREFS_HEART_AMOUNT, _Hearts);
 		PlayerPrefs.SetInt(PrefsIDs.PREFS_HEART_AMOUNT, _Hearts);
+		if (gained > 0)
+		{
+			Achievements.instance.accumulateBy("GAIN_HEARTS", null, gained);
+		}
 		PlayerPrefs.SetInt(PrefsIDs.PREFS_HEART_AMOUNT_FULL, _Slots);
 		PlayerPrefs.SetInt(PrefsIDs.PREFS_HEART_IS_REGENERATING, _Regenerating ? 1 : 0);
 		PlayerPrefs.SetString(PrefsIDs.PREFS_HEART_LOST_TIMESTAMP, _RegenStart.Ticks.ToString());

@@ -119,6 +119,18 @@ public class GameTests
 	}
 
 	[Fact]
+	public void TheFifthLevelWonReachesTheFirstTierOfLevelsWon()
+	{
+		using (var run = Player(4, ("Achievement_Progress_levelWon", 4)))
+		{
+			run.Play("wait 3", "click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button5", "wait 1",
+				"click UI Root/Camera/PreGamePopup/PlayButton", "wait 6", "key W", "wait 12");
+			Assert.Equal("5", run.Pref("Achievement_Progress_levelWon"));
+			Assert.Contains("Achievements: levelWon reached tier 1", run.Output);
+		}
+	}
+
+	[Fact]
 	public void OutOfMovesGivingUpLosesAHeart()
 	{
 		using (var run = Player())

@@ -20,6 +20,8 @@ public class HeartTests
 			run.Stop();
 			Assert.Contains("label=\"4\"", top);
 			Assert.Equal("4", run.Pref(PrefsIDs.PREFS_HEART_AMOUNT));
+			// Each heart that came back counts towards the hearts achievement.
+			Assert.Equal("2", run.Pref("Achievement_Progress_heartReload"));
 		}
 	}
 }

@@ -74,6 +74,19 @@ public class SpecialTileTests
 	}
 
 	[Fact]
+	public void EveryBossBattleWonCountsButALevelWonAgainDoesNot()
+	{
+		using (var run = Veteran(23))
+		{
+			run.Send("key W");
+			run.Send("wait 12");
+			run.Stop();
+			Assert.Equal("1", run.Pref("Achievement_Progress_bossDefeat"));
+			Assert.Null(run.Pref("Achievement_Progress_levelWon"));
+		}
+	}
+
+	[Fact]
 	public void ChainsWearTheSuperGrumpyDown()
 	{
 		// Level 48 (id 47, on the third map): a super grumpy that every colour hurts.
