@@ -83,6 +83,10 @@ public static class Program
 				Console.Out.WriteLine("-- end of screen");
 				Console.Out.Flush();
 				break;
+			case "push":
+				int bar = rest.IndexOf('|');
+				GCM.HostDeliverMessage(bar < 0 ? rest : rest.Substring(0, bar).Trim(), bar < 0 ? string.Empty : rest.Substring(bar + 1).Trim());
+				break;
 			case "size":
 				Screen.HostSetSize(int.Parse(words[1], CultureInfo.InvariantCulture), int.Parse(words[2], CultureInfo.InvariantCulture));
 				break;

@@ -19,4 +19,14 @@ public class BootTests
 			Assert.DoesNotContain("CreditBalance", second);
 		}
 	}
+
+	[Fact]
+	public void APushMessageBecomesANotification()
+	{
+		using (var run = new HostRun())
+		{
+			string output = run.Play("wait 3", "push Hearts are full | Come back and play", "wait 1");
+			Assert.Contains("Notification 5: Hearts are full - Come back and play", output);
+		}
+	}
 }

@@ -87,11 +87,13 @@ public class ServerTests : IDisposable
 
 		Send(new GetInboxRequest(friendUid));
 		var inbox = Assert.IsType<GetInboxReponse>(_Reply);
-		Assert.Equal(1, inbox._Inbox.Count);
+		// First the invite reward that joining brought the friend, then the heart.
+		Assert.Equal(2, inbox._Inbox.Count);
+		Assert.Equal(5, inbox._Inbox[0]["item_type"].AsInt);
 		var message = new InboxMessage();
-		message.messageId = inbox._Inbox[0]["msg_id"];
-		message.messageType = inbox._Inbox[0]["item_type"].AsInt;
-		message.senderId = inbox._Inbox[0]["sender_fb_id"];
+		message.messageId = inbox._Inbox[1]["msg_id"];
+		message.messageType = inbox._Inbox[1]["item_type"].AsInt;
+		message.senderId = inbox._Inbox[1]["sender_fb_id"];
 		Assert.Equal(0, message.messageType);
 		Assert.Equal("10000000001", message.senderId);
 
@@ -100,7 +102,7 @@ public class ServerTests : IDisposable
 		Assert.Contains(message.messageId, used.succeededObjects);
 
 		Send(new GetInboxRequest(friendUid));
-		Assert.Equal(0, ((GetInboxReponse)_Reply)._Inbox.Count);
+		Assert.Equal(1, ((GetInboxReponse)_Reply)._Inbox.Count);
 	}
 
 	[Fact]

@@ -122,6 +122,21 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void AFriendsFirstConnectBringsAnInviteRewardThatPaysSilver()
+	{
+		_Server.AddAccount("111", "Alice");
+		using (var bob = Player("222", "Bob", "3", "1000"))
+			bob.Play(Connect);
+		using (var run = Player("111", "Alice", "3,3,2", "1000,2000,1500"))
+		{
+			run.Play(Then("click " + SIDE_BAR, "wait 1", "click " + SIDE_BAR + "/SideBar/InboxButton", "wait 3",
+				"click UI Root/Camera/InboxPopup/InboxList/1/_AcceptButton", "wait 3"));
+			// 150 for the connect achievement, 100 for the invite reward.
+			Assert.Equal("250", run.Pref("Silver_Balance"));
+		}
+	}
+
+	[Fact]
 	public void FriendsScoresShowInThePreGamePopup()
 	{
 		_Server.AddAccount("222", "Bob", 1500);

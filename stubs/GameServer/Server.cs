@@ -23,7 +23,8 @@ namespace GameServer
 	/// payment is ever validated.
 	/// An account is made by fb_connect_request from the Facebook token, which names the user:
 	/// "LOCAL_FB_TOKEN:&lt;fb id&gt;[:&lt;first name&gt;]" as the Facebook stand-in gives it, or "&lt;fb id&gt;[:&lt;first name&gt;]".
-	/// Every account is a friend of every other.
+	/// Every account is a friend of every other, so a new account sends each one already held an
+	/// invite reward message.
 	/// </summary>
 	public class Server : IDisposable
 	{
@@ -33,6 +34,7 @@ namespace GameServer
 		private const int TYPE_ERROR = 0;
 		private const int ITEM_KEY = 2;
 		private const int ITEM_KEY_REQUEST = 3;
+		private const int ITEM_INVITE_REWARD = 5;
 
 		private static readonly Dictionary<string, int> _RequestTypes = new Dictionary<string, int>
 		{
@@ -597,7 +599,20 @@ namespace GameServer
 		{
 			string fbId, name;
 			readToken(token, out fbId, out name);
-			Account account = findByFbId(fbId) ?? newAccount(fbId, name);
+			Account account = findByFbId(fbId);
+			if (account == null)
+			{
+				account = newAccount(fbId, name);
+				// An invited friend joined: every player already here (all are friends) gets the
+				// invite reward from the newcomer.
+				foreach (Account other in _Accounts.Values)
+				{
+					if (other != account)
+					{
+						other.Inbox.Add(new Message { Id = (_NextMessageId++).ToString(), ItemType = ITEM_INVITE_REWARD, SenderFbId = account.FbId });
+					}
+				}
+			}
 			account.Token = token;
 			if (!string.IsNullOrEmpty(name))
 			{
