@@ -159,7 +159,15 @@ public class TutorialModule{
 
 	public virtual bool allowGrandFinale(){ return false; }
 
-	public virtual void maskTiles( int x = 0, int y = 0, float angle = 0, int width = 0, int height = 0, float fadeDuration=0, float dimension=1) {
+	/// <summary>
+	/// The plain fog with no hole, faded in over a second like the other first fogs; fadedIn then
+	/// advances the step.
+	/// </summary>
+	public void maskTiles() {
+		maskTiles(0, 0, 0, 0, 0, 1, 1);
+	}
+
+	public virtual void maskTiles( int x, int y, float angle, int width, int height, float fadeDuration=0, float dimension=1) {
 		if(GameManager.instance != null) {
 			Transform b = GameManager.instance.game.getGrid()._GridParent;
 			// The grid parent copies the game grid's scale and position so tile coordinates here

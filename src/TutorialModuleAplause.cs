@@ -20,7 +20,7 @@ public class TutorialModuleAplause : TutorialModuleConsuBase
         {
             case 1:
                 disableTilesExcept();
-                maskTiles(0, 0, 0f, 0, 0);
+                maskTiles(0, 0, 0f, 0, 0, 1, 1);
                 break;
             case 2:
                 showInstructor(TextManager.Instance.getText("TID_lvl_031_txt_01"), 0, true, false, "expmelody", false);
@@ -42,7 +42,7 @@ public class TutorialModuleAplause : TutorialModuleConsuBase
                 disableTilesExcept();
                 hideArrow();
                 hideHighlights();
-                maskTiles(0, 0, 0f, 0, 0);
+                maskTiles(0, 0, 0f, 0, 0, 1, 1);
                 break;
             case 6:
                 disableTilesExcept();

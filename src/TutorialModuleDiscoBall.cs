@@ -16,7 +16,7 @@ public class TutorialModuleDiscoBall : TutorialModuleConsuBase
         {
             case 1:
                 disableTilesExcept();
-                maskTiles(0, 0, 0f, 0, 0);
+                maskTiles(0, 0, 0f, 0, 0, 1, 1);
                 break;
             case 2:
                 // Step 2 masks the second booster button. Pressing it opens the buy popup, which

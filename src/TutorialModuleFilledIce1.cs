@@ -20,7 +20,7 @@ public class TutorialModuleFilledIce1 : TutorialModule {
         {
             case 1:
                 disableTilesExcept();
-                maskTiles(0,0,0f,0,0);
+                maskTiles(0,0,0f,0,0,1,1);
                 break;
             case 2:
                 maskTiles(1, 4, 0f, 4, 3, 0f, 1f);

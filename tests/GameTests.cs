@@ -230,6 +230,22 @@ public class GameTests
 	}
 
 	[Fact]
+	public void LevelNineteensDiscoBallTutorialFadesInAndRunsThroughTheFreeBuyToItsUse()
+	{
+		using (var run = Player(18, ("tutorial_completed_-4", 128), ("MapTimes", 1)))
+		{
+			const string BOOSTER = "click UI Root/Camera/BottomRight/PowerUps/Booster2";
+			run.Play("wait 3", "click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button19", "wait 1",
+				"click UI Root/Camera/PreGamePopup/PlayButton", "wait 7", BOOSTER, "wait 2",
+				"click UI Root/Camera/ConfirmXCPopup/MiddleButton", "wait 4", BOOSTER, "wait 2",
+				"drag 320 538 320 538", "wait 2", "click UI Root/Camera/BoosterPanel/Yes", "wait 4");
+			Assert.Contains("Analytics: UsePowerup id=discoball", run.Output);
+			Assert.Equal("3", run.Pref("discoball"));
+			Assert.Equal("4", run.Pref("tutorial_completed_18"));
+		}
+	}
+
+	[Fact]
 	public void TheFirstLaunchTeachesTheFirstChainsOnLevelOne()
 	{
 		using (var run = new HostRun())
