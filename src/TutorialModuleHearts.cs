@@ -3,6 +3,7 @@ public class TutorialModuleHearts: TutorialModule
 	private bool _PopupOpen ;
 	private const string TIME_PANEL = "HeartTime";
     private const string BUY_BUTTON = "BuyRefillButton";
+    private const string ASK_BUTTON = "AskButton";
 
 	/// <summary>
 	/// This advances straight away in the constructor, so step 1 is shown as soon as the module
@@ -26,7 +27,9 @@ public class TutorialModuleHearts: TutorialModule
 				showInstructor(TextManager.Instance.getText("TID_TUTORIAL_HEARTS_1"), 0, true, true);
 				break;
 			case 2:
-                UnityEngine.Vector3 pos2 = UnityEngine.GameObject.Find(BUY_BUTTON).transform.position;
+                // "More hearts" has no refill button; its ask button is pointed at instead.
+                UnityEngine.GameObject button = UnityEngine.GameObject.Find(BUY_BUTTON) ?? UnityEngine.GameObject.Find(ASK_BUTTON);
+                UnityEngine.Vector3 pos2 = button.transform.position;
 				maskPosition(pos2.x, pos2.y, 0, 320, 170);
 				hideInstructor(true);
 				showInstructor(TextManager.Instance.getText("TID_TUTORIAL_HEARTS_2"), 0, true, true);
@@ -52,7 +55,7 @@ public class TutorialModuleHearts: TutorialModule
 
 	public override void reportPopupOpened (System.Type t)
 	{
-		if (t == typeof(GetHeartsPopup))
+		if (t == typeof(GetHeartsPopup) || t == typeof(FBRequestHeartsSpamPopup))
 		{
 			_PopupOpen = true;
 		}

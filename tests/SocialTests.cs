@@ -170,6 +170,34 @@ public class SocialTests : IDisposable
 	}
 
 	[Fact]
+	public void TheHeartsTutorialOverMoreHeartsRunsToItsEndThenAskingReachesTheFriend()
+	{
+		_Server.AddAccount("111", "Alice");
+		using (var run = Player("222", "Bob", "3,3,2", "1000,2000,1500", "111:Alice"))
+		{
+			// No hearts, and the hearts tutorial never seen: connecting brings "More hearts" and the tutorial.
+			run.SetPrefs((PrefsIDs.PREFS_HEART_AMOUNT, 0), (PrefsIDs.PREFS_HEART_IS_REGENERATING, 1),
+				(PrefsIDs.PREFS_HEART_LOST_TIMESTAMP, DateTime.Now.Ticks.ToString()));
+			run.Start();
+			foreach (string line in new[] { "wait 6", "click UI Root/Camera/FBConnectForHeartsSpamPopup/FBConnectButton", "wait 8" })
+				run.Send(line);
+			Assert.Contains("label=\"Losing a level costs a heart.\"", run.Screen("UI Root/Camera/TutorialParent"));
+			run.Send("drag 320 568 320 568");
+			run.Send("wait 2");
+			Assert.Contains("label=\"Hearts come back over time, or ask your friends!\"", run.Screen("UI Root/Camera/TutorialParent"));
+			run.Send("drag 320 568 320 568");
+			run.Send("wait 2");
+			Assert.DoesNotContain("fog", run.Screen("UI Root/Camera/TutorialGridParent"));
+			run.Send("click UI Root/Camera/FBRequestHeartsSpamPopup/AskButton");
+			run.Send("wait 3");
+			Assert.DoesNotContain("FBRequestHeartsSpamPopup @", run.Screen("UI Root/Camera/FBRequestHeartsSpamPopup"));
+			Assert.DoesNotContain("[exception]", run.Stop());
+			Assert.Equal("2", run.Pref("tutorial_completed_-1"));
+			Assert.Matches("send_item_request .*\"item_type\":\"1\"", _ServerLog.ToString());
+		}
+	}
+
+	[Fact]
 	public void ThreeFriendsKeysOpenTheRoadBlock()
 	{
 		string done = string.Join(",", new string[24]).Replace(",", "3,") + "3";
