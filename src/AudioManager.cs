@@ -230,6 +230,11 @@ public class AudioManager : MonoBehaviour
         //Music | creates instances of all possible music event assets in the Map
         if (FMOD_StudioSystem.instance.GetEvent(ID_MSX_MUTE) != null)
         {
+            if (MSX_Mute != null)
+            {
+                MSX_Mute.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+                MSX_Mute.release();
+            }
             MSX_Mute = FMOD_StudioSystem.instance.GetEvent(ID_MSX_MUTE);
             MSX_Mute.start();
             MSX_Mute.getParameter("MuteMSX", out MuteMSX);
@@ -240,6 +245,13 @@ public class AudioManager : MonoBehaviour
 
         if (FMOD_StudioSystem.instance.GetEvent("event:/Music/Mapa/Clasica") != null)
         {
+            foreach (FMOD.Studio.EventInstance old in MapInstances.Distinct().ToList())
+            {
+                old.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+                old.release();
+            }
+            MapInstances.Clear();
+
             MSX_Boss = FMOD_StudioSystem.instance.GetEvent("event:/Music/Mapa/Boss");
             MSX_Clasica = FMOD_StudioSystem.instance.GetEvent("event:/Music/Mapa/Clasica");
             MSX_Rock50 = FMOD_StudioSystem.instance.GetEvent("event:/Music/Mapa/Rock50");
@@ -475,9 +487,8 @@ public class AudioManager : MonoBehaviour
             return;
         }
 
-        if (FMOD_StudioSystem.instance.GetEvent(ID_MSX_MUTE) != null)
+        if (MSX_Mute != null)
         {
-            MSX_Mute = FMOD_StudioSystem.instance.GetEvent(ID_MSX_MUTE);
             MSX_Mute.getParameter("MuteMSX", out MuteMSX);
             MuteMSX.setValue(value);
         }

@@ -20,7 +20,8 @@ namespace FMOD.Studio
 {
 	public enum STOP_MODE
 	{
-		ALLOWFADEOUT
+		ALLOWFADEOUT,
+		IMMEDIATE
 	}
 
 	public enum PLAYBACK_STATE
