@@ -148,9 +148,9 @@ public class Chain {
 	/// </summary>
 	public void discard() {
 		AudioManager.sendSFXConnect (0, null);
-		_EffectiveChorusLength = _EffectiveLength = _EffectiveNotesLength = 0;
 		if (resultsInChorus())
 			_Tiles[_Tiles.Count-1].unMarkAsNewBomb();
+		_EffectiveChorusLength = _EffectiveLength = _EffectiveNotesLength = 0;
 		for (int i = 0; i < _Tiles.Count; ++i) {
 			_Tiles[i].SetInChain(null);
 			_Tiles[i].Touched = false;
@@ -179,7 +179,7 @@ public class Chain {
 		// The floor of 1 keeps the connect sound from getting a zero or negative length.
 		int newLength = Mathf.Max(1, _EffectiveNotesLength);
 
-		int len = lastTile.getObjectiveWorth();
+		int len = lastTile.getNotesWorth();
 		_EffectiveLength -= len;
 		// Chorus length drops by at least 1, even for a tile worth 0.
 		_EffectiveChorusLength -= Mathf.Max(1, lastTile.getChorusWorth());
