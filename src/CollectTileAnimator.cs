@@ -82,9 +82,9 @@ public class CollectTileAnimator : MonoBehaviour, IPooleable {
 				resetMe();
 			}
 		} else {
-			// A zero bossPos means no boss target is set, so the piece does not move.
+			// A zero bossPos means no boss target is set, so only leaving the screen ends the flight.
+			this.transform.localPosition += speed * Time.deltaTime;
 			if (bossPos != Vector3.zero) {
-				this.transform.localPosition += speed * Time.deltaTime;
 				Vector3 diff = this.transform.localPosition - bossPos;
 				// 46720 is a squared distance, so the hit radius is about 216 units; the radius
 				// check applies only while the boss is alive, otherwise only leaving the screen
@@ -92,6 +92,8 @@ public class CollectTileAnimator : MonoBehaviour, IPooleable {
 				if ((boss != null && boss.getHealth() > 0 && diff.sqrMagnitude < 46720f) || (outOfScreen())) {
 					resetMe();
 				}
+			} else if (outOfScreen()) {
+				resetMe();
 			}
 		}
 	}
