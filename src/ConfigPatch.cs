@@ -31,7 +31,7 @@ public static class ConfigPatch
 
 			// An absent, empty or "{}" patch is treated as no patch. The value is itself a JSON
 			// string, so it is parsed a second time below.
-			if(r._PatchNode != null && r._PatchNode["config_patch"] != null && r._PatchNode["config_patch"].ToString() != string.Empty && r._PatchNode["config_patch"].ToString() != "{}")
+			if(r._PatchNode != null && r._PatchNode["config_patch"] != null && r._PatchNode["config_patch"].Value.Trim() != string.Empty && r._PatchNode["config_patch"].Value.Trim() != "{}")
 			{
 				JSONNode patches = JSON.Parse(r._PatchNode["config_patch"]);
 				JSONNode update = patches["update"];
