@@ -161,12 +161,15 @@ public class ConnectLine : MonoBehaviour
     public static void SetColorByType(int type)
     {
         // When the type has no colour, the current colour is kept and later lines still use it.
-        if (GameModeAssets.get().LineColors.TryGetValue(type, out color))
-            foreach (var activeLinesPair in activeLines)
-            {
-                if (activeLinesPair.Value == null) continue;
-                SetColor(activeLinesPair.Value);
-            }
+        Color found;
+        if (!GameModeAssets.get().LineColors.TryGetValue(type, out found))
+            return;
+        color = found;
+        foreach (var activeLinesPair in activeLines)
+        {
+            if (activeLinesPair.Value == null) continue;
+            SetColor(activeLinesPair.Value);
+        }
     }
 
     private static void SetColor(LineController line)
