@@ -103,6 +103,7 @@ public class ConnectSpamPopup : PopupBase
 		// Runs on both success and failure so a failed login unlocks the popup again.
 		_LockDownPanel.SetActive(false);
 		_CloseButton.gameObject.SetActive(true);
+		_FacebookButton.visible = (!FacebookConnectHandler.hasActiveSession && HandleServerRequestsHTTP.NetworkAccess);
 	}
 	
 	protected override void update()
