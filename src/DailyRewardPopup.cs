@@ -41,9 +41,11 @@ public class DailyRewardPopup : PopupBase
 			_Days[i].transform.localScale = Vector3.one;
 			_Days[i].name = "Day"+(i+1);
 			
-			// setValues is never called for _Days[0], so the template keeps its own values.
+			// Each clone is configured here; _Days[0] is configured after the loop.
 			_Days[i].setValues(_Consecutive, i, i == _Days.Length-1, _Panel.depth);
 		}
+		
+		_Days[0].setValues(_Consecutive, 0, 0 == _Days.Length-1, _Panel.depth);
 		
 		_ItemsHolder.GetComponent<UIGrid>().repositionNow = true;
 	}

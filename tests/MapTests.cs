@@ -118,8 +118,11 @@ public class MapTests
 			run.SetPrefs((PrefsIDs.PREFS_GAME_INITIALIZED, 1), (PrefsIDs.LEVEL_PROGRESSION, "3,3,3,3"),
 				(PrefsIDs.LEVEL_HIGHSCORE, "5000,3000,1200,1000"), ("daily_reward_last_awarded_day", Today - 1),
 				("starter_pack_POPUP_SHOWN", 1));
-			run.Play("wait 3", "click UI Root/Camera/DailyRewardPopup/_CollectButton", "wait 2",
+			string output = run.Play("wait 3", "screen UI Root/Camera/DailyRewardPopup/_DailyRewardDay",
+				"click UI Root/Camera/DailyRewardPopup/_CollectButton", "wait 2",
 				"click UI Root/Camera/ProgressRewardPopup/_CollectInteractiveObj", "wait 2");
+			// The first day's tile is filled in like the others.
+			Assert.Matches("_DailyRewardDay/_DayLabel @\\(\\d+,\\d+\\) label=\"1\"", output);
 			Assert.Equal("60", run.Pref("Silver_Balance"));
 			Assert.Equal("1", run.Pref("consecutive_days"));
 		}
