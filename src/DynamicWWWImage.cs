@@ -103,11 +103,13 @@ public class DynamicWWWImage : MonoBehaviour
 
 		if (!success)
 		{
-			WWW www = new WWW(_Url);
+			string url = _Url;
+			WWW www = new WWW(url);
 			
 			yield return www;
 			
 			bool wwwNoError = string.IsNullOrEmpty(www.error);
+			Texture2D tex = null;
 			if (!wwwNoError)
 			{
 				Debug.LogWarning("DynamicWWWImage::WWW ERROR: " + www.error + " URL " + www.url);
@@ -115,28 +117,29 @@ public class DynamicWWWImage : MonoBehaviour
 			else
 			{
 				// Detect "standard" server error image.
-				wwwNoError = !(www.texture.width == 8 && www.texture.height == 8);
+				tex = www.texture;
+				wwwNoError = !(tex.width == 8 && tex.height == 8);
 			}
 			
 			// A concurrent load may already have cached this URL, so it is checked before Add to
 			// avoid a duplicate-key exception.
-			if(!_SessionCache.ContainsKey( _Url ) && wwwNoError)
+			if(!_SessionCache.ContainsKey( url ) && wwwNoError)
 			{
-				_SessionCache.Add (_Url, www.texture);
+				_SessionCache.Add (url, tex);
 			}
 			
 			if (wwwNoError)
 			{
 				// PlayerPrefs stores strings only, so the PNG bytes go in as Base64 under the URL
 				// key. The _w, _h and _t keys are saved alongside it.
-				byte[] texBytes = www.texture.EncodeToPNG();
+				byte[] texBytes = tex.EncodeToPNG();
 				string temp = Convert.ToBase64String(texBytes);
 				
 				// Save base64 texture, texture dims and timestamp
-				PlayerPrefs.SetString(_Url, temp);
-				PlayerPrefs.SetInt(_Url + "_w", www.texture.width);
-				PlayerPrefs.SetInt(_Url + "_h", www.texture.height);
-				PlayerPrefs.SetInt(_Url + "_t", System.DateTime.Now.DayOfYear);
+				PlayerPrefs.SetString(url, temp);
+				PlayerPrefs.SetInt(url + "_w", tex.width);
+				PlayerPrefs.SetInt(url + "_h", tex.height);
+				PlayerPrefs.SetInt(url + "_t", System.DateTime.Now.DayOfYear);
 			}
 			
 			try
@@ -144,7 +147,7 @@ public class DynamicWWWImage : MonoBehaviour
 				if (wwwNoError)
 				{
 					Debug.Log("DynamicWWWImage::Success image loaded from url: " + _Url);
-					_Image.mainTexture = www.texture;
+					_Image.mainTexture = tex;
 				}
 				else
 				{
