@@ -86,7 +86,7 @@ public class FacebookButton : TextButton
   {
     if (value && !_FacebookLogo.gameObject.activeSelf)
     {
-      _FacebookLogo.gameObject.SetActive(false);
+      _FacebookLogo.gameObject.SetActive(true);
     }
     else if (!value && _FacebookLogo.gameObject.activeSelf)
     {
