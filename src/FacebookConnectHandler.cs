@@ -344,7 +344,15 @@ public struct FacebookConnectHandler
     static void GetExtraData()
     {
 		if(_init && HandleServerRequestsHTTP.NetworkAccess)
-            FB.API(FACEBOOK_EXTRA_DATA, HttpMethod.GET, checkPermissionsComplete);
+            FB.API(FACEBOOK_EXTRA_DATA, HttpMethod.GET, extraDataComplete);
+    }
+
+    static void extraDataComplete(IGraphResult result)
+    {
+        if (result.Error == null && !string.IsNullOrEmpty(result.RawResult)) {
+            me = new FacebookMe(JSONNode.Parse(result.RawResult));
+            Debug.Log("FacebookMe=" + me);
+        }
     }
 	
 	public static void getAppFriendsList(CallBack callback)
@@ -426,14 +434,14 @@ public struct FacebookConnectHandler
             Debug.Log("Facebook: Friends Loaded");
             if (result != null && result.RawResult != string.Empty) {
                 var responseObject = JSONNode.Parse(result.RawResult);
-                if (responseObject["friends"] != null && responseObject["friends"]["data"] != null) {
-                    Debug.Log("Facebook: Friends: " + responseObject["friends"]["data"].ToString());
+                if (responseObject["invitable_friends"] != null && responseObject["invitable_friends"]["data"] != null) {
+                    Debug.Log("Facebook: Friends: " + responseObject["invitable_friends"]["data"].ToString());
 
-                    int nFriends = responseObject["friends"]["data"].Count;
+                    int nFriends = responseObject["invitable_friends"]["data"].Count;
 
                     _InvitableFriendsList = new string[nFriends];
                     for (int i = 0; i < nFriends; ++i) {
-                        _InvitableFriendsList[i] = responseObject["friends"]["data"][i]["id"].Value;
+                        _InvitableFriendsList[i] = responseObject["invitable_friends"]["data"][i]["id"].Value;
                     }
 
                     // Reuses whatever invite callback was last stored, which startInvite then

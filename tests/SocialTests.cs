@@ -87,6 +87,8 @@ public class SocialTests : IDisposable
 			run.SetPrefs(("start_award_last_stars", 12), ("last_boss_level_reward", 4));
 			run.Play(Connect);
 			Assert.Matches("fb_connect_request [^>]*\\{\"4\":\"?900\"?\\}", _ServerLog.ToString());
+			// One connect request, not a second one from the profile's answer.
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(_ServerLog.ToString(), "fb_connect_request"));
 		}
 	}
 
