@@ -77,7 +77,7 @@ public class FacebookIconButton : IconButton
   {
     if (value && !_FacebookLogo.gameObject.activeSelf)
     {
-      _FacebookLogo.gameObject.SetActive(false);
+      _FacebookLogo.gameObject.SetActive(true);
     }
     else if (!value && _FacebookLogo.gameObject.activeSelf)
     {
