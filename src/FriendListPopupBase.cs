@@ -59,7 +59,7 @@ public abstract class FriendListPopupBase : PopupBase {
 			if(errors == 0) {
 				if(!_FriendsRequested) {
 					getFriends();
-				} else {
+				} else if(_FriendItems == null) {
 					friendsLoaded(null);
 				}
 				_FacebookButton.setActive(false);
