@@ -116,7 +116,7 @@ public class GameManager : MonoBehaviour
     {
         if (_CurrentGame != null)
         {
-            _CurrentGame.onFocus(focusStatus);
+            _CurrentGame.onFocus(!focusStatus);
         }
     }
 
