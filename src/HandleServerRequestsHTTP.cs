@@ -134,6 +134,7 @@ public class HandleServerRequestsHTTP : MonoBehaviour
 		{
 			UnityEngine.Debug.LogError("HandleServerRequestsHTTP: ERROR HTTP Timeout " + 15f + " to URL: " + www.url + ". Error: " + www.error);
 			resetState();
+			InvokeErrorCallback(request, errorCallback, null);
 		}
 		else
 		{

@@ -125,14 +125,15 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
-	public void ARequestWithNoAnswerInFifteenSecondsIsDropped()
+	public void ARequestWithNoAnswerInFifteenSecondsGoesToTheErrorCallback()
 	{
 		_Server.TestTakesTime = TimeSpan.FromSeconds(60);
-		bool answered = false;
-		HandleServerRequestsHTTP.sendRequest(new TestTakesTimeRequest(), r => answered = true, r => answered = true, false);
+		bool answered = false, failed = false;
+		HandleServerRequestsHTTP.sendRequest(new TestTakesTimeRequest(), r => answered = true, r => failed = true, false);
 		Assert.True(HandleServerRequestsHTTP.isBusy());
 		Assert.True(InProcess.RunUntil(() => !HandleServerRequestsHTTP.isBusy()));
 		Assert.False(answered);
+		Assert.True(failed);
 		Assert.InRange(Time.realtimeSinceStartup, 12f, 20f);
 	}
 }
