@@ -83,8 +83,8 @@ public class MapElemsContainer : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Unknown names get the shared empty list, which callers must not add to. Known names get the
-	/// stored list itself, not a copy.
+	/// Unknown names get the shared empty list, which callers must not add to. Known names get a
+	/// new list holding the stored positions plus the offset.
 	/// </summary>
 	public List<Vector3> GetNextHollowPositions(string buttonName, Vector3 mapLocationOffset) {
 		List<Vector3> hollowsList;
@@ -92,10 +92,11 @@ public class MapElemsContainer : MonoBehaviour
 		if(hollowsList == null) {
 			return emptyPosList;
 		}
+		List<Vector3> offsetList = new List<Vector3>(hollowsList.Count);
 		for(int i = 0, j = hollowsList.Count; i < j; i++) {
 			Vector3 perOff = hollowsList[i];
-			hollowsList[i] = perOff + mapLocationOffset;
+			offsetList.Add(perOff + mapLocationOffset);
 		}
-		return hollowsList;
+		return offsetList;
 	}
 }
