@@ -65,6 +65,9 @@ public class Pool<T> {
 		for(; freeItems.Count > 0 && item == null; item = freeItems.Pop());
 		if(freeItems.Count == 0 && item == null) {
 			item = createItemAction();
+			if(item is IPooleable) {
+				((IPooleable) item).SetPool(this);
+			}
 			items.Add(item);
 		}
 		return item;
