@@ -30,7 +30,7 @@ public class PreGrow : PreGameConsumable
 			// Builds a mask of objective keys still above zero.
 			foreach(var dictEntry in objs)
 			{
-				if(dictEntry.Value > 0)
+				if(dictEntry.Value > 0 && dictEntry.Key > 0)
 				{
 					bits |= dictEntry.Key;
 				}
