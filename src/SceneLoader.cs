@@ -218,8 +218,6 @@ public class SceneLoader : MonoBehaviour
 						_AsyncLoadingOperation.allowSceneActivation = true;
 						_isLoading = false;
 						_AsyncLoadingOperation = null;
-						
-						hideLoadingInternal ();
 					}
 				} else {
 					_AsyncLoadingOperation.allowSceneActivation = false;
