@@ -57,7 +57,7 @@ namespace Settings
 						string val = ((commentIdx < 0) ? line.Substring(separatorIdx + 1) : line.Substring(separatorIdx + 1, commentIdx - separatorIdx - 1)).Trim();
 
 						// Trim Quotes if present
-						if ((val.StartsWith("\"") && val.EndsWith("\"")) || (val.StartsWith("'") && val.EndsWith("'")))
+						if (val.Length >= 2 && ((val.StartsWith("\"") && val.EndsWith("\"")) || (val.StartsWith("'") && val.EndsWith("'"))))
 						{
 							val = val.Substring(1, val.Length - 2);
 						}
