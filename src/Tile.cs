@@ -844,7 +844,6 @@ public class Tile : TileBase
             _Graphics.setScaleCenterPivot(this.GetNormalScale());
             _Graphics.updateGraphics();
             _TileDirty = false;
-            _ActionStarted = false;
         }
 	}
 	
@@ -1160,7 +1159,7 @@ public class Tile : TileBase
 			// Drains every queued chorus delay whose time has passed, so the swell scale ends at
 			// the last elapsed entry. Example: delays 0.1 and 0.3 with 0.35s elapsed leaves the
 			// scale at 1 + 0.3 * 2 = 1.6.
-			while (_ChorusDelays.Count > 0 && delay < currTime)
+			while (_ChorusDelays.Count > 0 && Math.Max(_ChorusDelays[0], 0f) < currTime)
 			{
 				delay = _ChorusDelays[0];
 				if (delay < 0)
@@ -1534,7 +1533,7 @@ public class Tile : TileBase
 
 	public override void destroy()
 	{
-		UnityEngine.Object.Destroy(_Graphics);
+		UnityEngine.Object.Destroy(_Graphics.gameObject);
 	}
 
 	public void returnToPool()
