@@ -398,7 +398,7 @@ public class TileAnimBase : MonoBehaviour
 
                 // Resetting a trigger the controller lacks would raise a warning, so only known
                 // states are reset.
-                if (AvailableStates!=null && AvailableStates.Contains(t))
+                if (t != null && AvailableStates!=null && AvailableStates.Contains(t))
                 {
                     Animator.ResetTrigger(t);
                 }
