@@ -301,7 +301,7 @@ public class TileBase
 
 	public void removeSpecial(int mask)
 	{
-		changeColor(_ColorBits, (_SpecialBits & ~mask));
+		changeColor(_ActsAsColorBits, (_SpecialBits & ~mask));
 	}
 	
 	public int getSpecialBits()
