@@ -44,6 +44,8 @@ public class TutorialInstructor : MonoBehaviour
 	private bool useButton = false;
 	private const float BUTTON_TIME = 0.8f;
 	private float buttonTimer = 0;
+	private Vector3? labelLeftOrigin;
+	private Vector3? labelRightOrigin;
 	
 	public Tweener transitionTween;
 	public GameObject button;
@@ -151,9 +153,9 @@ public class TutorialInstructor : MonoBehaviour
 		shadow.gameObject.SetActive(shadowEnabled);
 		SetText(text, instructorPosition);
 		useButton = showButton;
-		// Activating the button here and again when the timer expires keeps it active throughout,
-		// so taps are accepted at once.
-		button.gameObject.SetActive(showButton);
+		// The button stays hidden here and is activated when the timer expires, so taps are
+		// accepted only after the delay.
+		button.gameObject.SetActive(false);
 		if (showButton) buttonTimer = BUTTON_TIME;
 
 		if(spineHolder != null) {
@@ -177,10 +179,11 @@ public class TutorialInstructor : MonoBehaviour
 		if (instructorPosition.Equals(RIGHT) || instructorPosition.Equals(RIGHT_DOWN)) {
 			labelLeft.text = textValue;
 			
-			// The offset is added each time, so repeated RIGHT_DOWN calls move the label down by
-			// another 120 units (-120, -240, ...).
+			// The offset is applied to the label's original position, so repeated RIGHT_DOWN calls
+			// keep it at the same place.
 			if (instructorPosition.Equals(RIGHT_DOWN)) {
-				Vector3 tLocalPosition = labelLeft.transform.localPosition;
+				if (!labelLeftOrigin.HasValue) labelLeftOrigin = labelLeft.transform.localPosition;
+				Vector3 tLocalPosition = labelLeftOrigin.Value;
 				tLocalPosition.y += DOWN_POSITION;
 				labelLeft.transform.localPosition = tLocalPosition;
 			}
@@ -193,7 +196,8 @@ public class TutorialInstructor : MonoBehaviour
 			labelRight.text = textValue;
 			
 			if (instructorPosition.Equals(LEFT_DOWN)) {
-				Vector3 tLocalPosition = labelRight.transform.localPosition;
+				if (!labelRightOrigin.HasValue) labelRightOrigin = labelRight.transform.localPosition;
+				Vector3 tLocalPosition = labelRightOrigin.Value;
 				tLocalPosition.y += DOWN_POSITION;
 				labelRight.transform.localPosition = tLocalPosition;
 			}
