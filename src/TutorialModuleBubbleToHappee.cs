@@ -87,7 +87,7 @@ public class TutorialModuleBubbleToHappee : TutorialModuleConsuBase
         // Step 6 masks a five-tile row for using the booster. Step 3 uses the buy-button mask, and
         // all other steps use a single hole.
         if (_Step == 6)
-            return "Straight Eight";
+            return "Straight Five";
 
         if(_Step != 3)
             return "One";
