@@ -114,7 +114,7 @@ public class TutorialModuleBuzzer : TutorialModule
     {
         switch(_Step)
         {
-            case 2: return "Straight FIve & Left";
+            case 2: return "Straight Five & Left";
             case 4: return "Straight Five & Left";
             default: return "Straight Five";
         }
