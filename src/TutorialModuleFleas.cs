@@ -1,7 +1,7 @@
 public class TutorialModuleFleas : TutorialModule
 {
 
-	private UnityEngine.Vector2[] _FirstChain = new UnityEngine.Vector2[]{new UnityEngine.Vector2(5f,8f), new UnityEngine.Vector2(2f,4f), new UnityEngine.Vector2(3f,4f)};
+	private UnityEngine.Vector2[] _FirstChain = new UnityEngine.Vector2[]{new UnityEngine.Vector2(1f,4f), new UnityEngine.Vector2(2f,4f), new UnityEngine.Vector2(3f,4f)};
 
 	public TutorialModuleFleas (int level, int location) : base (level, location, System.String.Empty, Tutorial.TUTORIAL_NAME_EXPMELODY)
 	{
