@@ -83,10 +83,16 @@ public class DropRateHandler
         }
 
         int idx = 0;
-        foreach (KeyValuePair<int, int> kvp in _AllProbabilities) {
-            int tc = 0;
-            while (tc++ < kvp.Value) {
-                _TileInitProbs[idx++] = kvp.Key;
+        // Colour entries first, then the rest, so colours fill the front of the table.
+        for (int pass = 0; pass < 2; pass++) {
+            foreach (KeyValuePair<int, int> kvp in _AllProbabilities) {
+                if (((kvp.Key & TileBase.COLOR_ALL) != 0) != (pass == 0)) {
+                    continue;
+                }
+                int tc = 0;
+                while (tc++ < kvp.Value) {
+                    _TileInitProbs[idx++] = kvp.Key;
+                }
             }
         }
 
