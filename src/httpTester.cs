@@ -16,6 +16,17 @@ public class httpTester : MonoBehaviour
 	private WWWForm form;
 	public string _Url = string.Empty;
 
+#if UNITY_EDITOR
+	private IEnumerator editorRoutine;
+
+	private void editorStep()
+	{
+		WWW pending = editorRoutine.Current as WWW;
+		if (pending != null && !pending.isDone) return;
+		if (!editorRoutine.MoveNext()) UnityEditor.EditorApplication.update -= editorStep;
+	}
+#endif
+
 	[ContextMenu("SEND")]
 	void test()
 	{
@@ -47,6 +58,15 @@ public class httpTester : MonoBehaviour
 			// connection made through it, not just this request.
 			ServicePointManager.ServerCertificateValidationCallback = ValidateServerCertificate;
 
+#if UNITY_EDITOR
+			if (!Application.isPlaying)
+			{
+				UnityEditor.EditorApplication.update -= editorStep;
+				editorRoutine = load();
+				UnityEditor.EditorApplication.update += editorStep;
+			}
+			else
+#endif
 			StartCoroutine(load());
 		}
 		else
