@@ -78,6 +78,8 @@ public class FBConnectForHeartsSpamPopup : PopupBase
 		// Runs on both outcomes so the close button always comes back.
 		_LockDownPanel.SetActive(false);
 		_CloseButton.gameObject.SetActive(true);
+		_FacebookButton.visible = (!FacebookConnectHandler.hasActiveSession && HandleServerRequestsHTTP.NetworkAccess);
+		_CancelButton.SetActive(!FacebookConnectHandler.hasActiveSession && HandleServerRequestsHTTP.NetworkAccess);
 	}
 	
 	protected override void update()
