@@ -8,7 +8,7 @@ public static partial class SceneBuilders
 	const int NOTES = 10;
 
 	/// <summary>
-	/// A level (start-and-jobs A.5): the "GameManager", the GameScope holders, the "UI Root" with
+	/// A level: the "GameManager", the GameScope holders, the "UI Root" with
 	/// InGameView and its HUD, and the music sheet, line, pool and melody objects. The HUD sits
 	/// under the UI camera, which is the main camera: its object is scaled to undo the UI root's
 	/// scale, so one unit below it is one unit of the 2048-high UI, as GameConnect.initTouchVars

@@ -15,7 +15,7 @@ public static partial class SceneBuilders
 	static GameObject _FacebookMapOtherUserPrefab;
 
 	/// <summary>
-	/// The map (start-and-jobs A.5): "UI Root" with ProgressionView, the map camera (main, and the
+	/// The map: "UI Root" with ProgressionView, the map camera (main, and the
 	/// UI camera that popups and the top bar hang under) with the HUD, the scroll view and the
 	/// static panel that receive the map views and their buttons, and the TopLimit marker.
 	/// </summary>

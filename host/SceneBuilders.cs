@@ -77,7 +77,7 @@ public static partial class SceneBuilders
 
 	// ---------------- the boot scene ----------------
 
-	/// <summary>The persistent managers (start-and-jobs A.3).</summary>
+	/// <summary>The persistent managers.</summary>
 	static void BuildBoot()
 	{
 		GameObject managers = Go("Managers");

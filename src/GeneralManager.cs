@@ -97,7 +97,7 @@ public class GeneralManager : EventDispatcher
 	#region Boot
 
 	/// <summary>
-	/// Runs the local part of the boot (A.4 steps 3 to 7) before any other Start: the debug prefs
+	/// Runs the local part of the boot before any other Start: the debug prefs
 	/// wipe, the sound settings, the config tables, the profile, the text table and the build
 	/// manifest (HiddenBuildInfoButton shows it).
 	/// </summary>
@@ -161,7 +161,7 @@ public class GeneralManager : EventDispatcher
 	}
 
 	/// <summary>
-	/// A.4 step 8, once the request handler is alive: the config patch, Facebook, billing and the
+	/// Once the request handler is alive: the config patch, Facebook, billing and the
 	/// inbox polling. The server time is TimeManager's own.
 	/// </summary>
 	private IEnumerator bootServerCalls()
