@@ -162,7 +162,7 @@ public class CollectTileAnimator : MonoBehaviour, IPooleable {
 		setFailSpeed();
 	}
 
-	public void attackBoss(Vector3 from, Vector3 to, MultiTile boWss) {
+	public void attackBoss(Vector3 from, Vector3 to, MultiTile bossTile) {
 		this.target = null;
 		alreadyHitBoss = false;
 		bossMode = true;

@@ -1874,15 +1874,15 @@ public sealed class GameConnect : GameBase
 				int totemBit = t.getColorBits();
 				int numKilledMonsters = 5;
 				
-				List<Tile> apptv = _Grid.getAllNonEmptyTilesExcludeExact(totemBit, TileBase.SPECIAL_MASK_CANT_TOTEM_CHANGE);
+				List<Tile> candidates = _Grid.getAllNonEmptyTilesExcludeExact(totemBit, TileBase.SPECIAL_MASK_CANT_TOTEM_CHANGE);
 				
 				// Picks random distinct victims. Because the check is >= 0 with a start of 5, up
 				// to six tiles are taken.
-				while(apptv.Count > 0 && numKilledMonsters >= 0){
-					int ran = Random.Range(0, apptv.Count);
+				while(candidates.Count > 0 && numKilledMonsters >= 0){
+					int ran = Random.Range(0, candidates.Count);
 					numKilledMonsters--;
-					victims.Add(apptv[ran]);
-					apptv.RemoveAt(ran);
+					victims.Add(candidates[ran]);
+					candidates.RemoveAt(ran);
 				}				
 				t.ExplodeAndReset(victims);
 			}

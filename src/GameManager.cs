@@ -112,11 +112,11 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// Pause uses the same handler as focus loss, so both take the same path in the game.
     /// </summary>
-    void OnApplicationPause(bool focusStatus)
+    void OnApplicationPause(bool pauseStatus)
     {
         if (_CurrentGame != null)
         {
-            _CurrentGame.onFocus(!focusStatus);
+            _CurrentGame.onFocus(!pauseStatus);
         }
     }
 

@@ -63,8 +63,8 @@ public class MapElemsContainer : MonoBehaviour
 		hollowButtonsMap = new Dictionary<string, List<Vector3>>(_HollowButtons.Length);
 		for(int i = 0, j = _HollowButtons.Length; i < j; i++) {
 			Transform hollowButton = _HollowButtons[i];
-			string[] xunk = hollowButton.name.Split(hollowNameSeparator);
-			string origButtonName = xunk[0];
+			string[] nameParts = hollowButton.name.Split(hollowNameSeparator);
+			string origButtonName = nameParts[0];
 			List<Vector3> hollowsList;
 			hollowButtonsMap.TryGetValue(origButtonName, out hollowsList);
 			if(hollowsList == null) {

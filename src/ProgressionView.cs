@@ -745,10 +745,10 @@ public class ProgressionView : ViewBase
 					// the path follows the road between buttons.
 					while (startIndex <= clampedPlayerIndex && startIndex < _ButtonList.Count)
 					{
-						int mmmLevel = startIndex - 1;
-						if (mmmLevel >= _SLastGirlImageProgress)
+						int previousIndex = startIndex - 1;
+						if (previousIndex >= _SLastGirlImageProgress)
 						{
-							wayPoints.AddRange(_ButtonList[mmmLevel].getNextHollowPositions());	//This fences the map points
+							wayPoints.AddRange(_ButtonList[previousIndex].getNextHollowPositions());	//This fences the map points
 						}
 						LevelButton temp = _ButtonList[startIndex];
 						wayPoints.Add(temp.getPosition() + FB_PLAYER_BUTTON_OFFSET);
@@ -796,10 +796,10 @@ public class ProgressionView : ViewBase
 			List<Vector3> wayPoints = new List<Vector3>();
 			while (startIndex <= clampedPlayerIndex && startIndex < _ButtonList.Count)
 			{
-				int mmmLevel = startIndex - 1;
-				if (mmmLevel >= _SLastGirlImageProgress)
+				int previousIndex = startIndex - 1;
+				if (previousIndex >= _SLastGirlImageProgress)
 				{
-					wayPoints.AddRange(_ButtonList[mmmLevel].getNextHollowPositions());	//This fences the map points
+					wayPoints.AddRange(_ButtonList[previousIndex].getNextHollowPositions());	//This fences the map points
 				}
 				LevelButton temp = _ButtonList[startIndex];
 				wayPoints.Add(temp.getPosition() + FB_PLAYER_BUTTON_OFFSET);
