@@ -87,7 +87,7 @@ public class AchievementsPopper : MonoBehaviour
 		if (_StayLeft <= 0f)
 		{
 			_Leaving = true;
-			_Tween.easeFromTo((Vector2)Vector2.zero, new Vector2(0, _BG.height), OUT_TIME, Easing.QuintEaseIn, null);
+			_Tween.easeFromTo(Vector2.zero, new Vector2(0, _BG.height), OUT_TIME, Easing.QuintEaseIn, null);
 		}
 	}
 

@@ -625,7 +625,7 @@ public class AudioManager : MonoBehaviour
         _BoosterChorus = 0.5f;
 
         // make sure that the SFX has calm Chorus Bonus
-        setChorusCollectState((int)2200);
+        setChorusCollectState(2200);
     }
 
     public static void sendSFXHappee()
@@ -639,7 +639,7 @@ public class AudioManager : MonoBehaviour
         _BoosterChorus = CHORUS_BONUS_VALUE;
 
         // make sure that the SFX has calm Chorus Bonus
-        setChorusCollectState((int)2200);
+        setChorusCollectState(2200);
     }
 
     public static void sendSFXSuperifyMonsters()
@@ -653,7 +653,7 @@ public class AudioManager : MonoBehaviour
         playOneShot(ID_SFX_SUPERIFY_MONSTERS);
 
         // make sure that the SFX has calm Chorus Bonus
-        setChorusCollectState((int)2200);
+        setChorusCollectState(2200);
     }
 
     public static void sendLevelProgress(float value)

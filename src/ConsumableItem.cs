@@ -121,7 +121,6 @@ public abstract class ConsumableItem : InventoryItem
 	public virtual bool newTurn()
 	{
 		// Without a duration, the effect ends on the first new turn.
-		bool finished = true;
-		return finished;
+		return true;
 	}
 }

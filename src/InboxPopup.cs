@@ -448,8 +448,7 @@ public class InboxPopup : PopupBase
 
     public string composeInboxText(int messageType)
     {
-        string content = "Real text will come from TID file";
-        return content;
+        return "Real text will come from TID file";
     }
 
     /// <summary>

@@ -42,12 +42,12 @@ public class NoConnectionPopper : MonoBehaviour
 
 	private void stay()
 	{
-		_Tween.easeFromTo((Vector2)Vector2.zero, Vector2.zero, _Seconds, Easing.Linear, fadeOut);
+		_Tween.easeFromTo(Vector2.zero, Vector2.zero, _Seconds, Easing.Linear, fadeOut);
 	}
 
 	private void fadeOut()
 	{
-		_Tween.easeFromTo((Vector2)Vector2.zero, new Vector2(0, _BG.height), DROP_SECONDS, Easing.QuintEaseIn, null);
+		_Tween.easeFromTo(Vector2.zero, new Vector2(0, _BG.height), DROP_SECONDS, Easing.QuintEaseIn, null);
 	}
 
 	private void Update()

@@ -200,7 +200,7 @@ public abstract class PopupBase : MonoBehaviour
 			addButton(_CloseButton.gameObject);
 		
 		_TransitionTween = new Tweener();
-		_TransitionTween.easeFromTo((Vector3)HIDDEN_POSITION, Vector3.zero, 0.5f, getTransitionInEasing(), delayedTransitionInEnded);
+		_TransitionTween.easeFromTo(HIDDEN_POSITION, Vector3.zero, 0.5f, getTransitionInEasing(), delayedTransitionInEnded);
 	}
 
 	protected void addButton(GameObject g,bool scale = false)

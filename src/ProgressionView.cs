@@ -828,7 +828,7 @@ public class ProgressionView : ViewBase
 
 	private Transform createFBFrame(GameObject fbPrefab, LevelButton tempButton, string image, Vector3[] waypoints = null, bool _myplayer = false)
 	{
-		GameObject friendFrame = (GameObject)Instantiate(fbPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+		GameObject friendFrame = (GameObject)Instantiate(fbPrefab, Vector3.zero, Quaternion.identity);
 
 		Transform friendTransform = friendFrame.transform;	
 		friendTransform.parent = _ScrollView.transform;
@@ -918,8 +918,7 @@ public class ProgressionView : ViewBase
 		GetFriendsOnMapResponse r = response as GetFriendsOnMapResponse;
 		if(r != null)
 		{
-			GetFriendsOnMapResponse res = r;
-			GeneralManager.SetFriendsOnMapData(res._Data);
+			GeneralManager.SetFriendsOnMapData(r._Data);
 			setFriendsToMap();
 			// Once set, later updates use the cached data instead of sending another request.
 			GeneralManager.IsMapFriendsUpdated = true;

@@ -34,7 +34,7 @@ public class RequestInfoPopper : MonoBehaviour {
   }
 
   private void fadeOut() {
-    _Tween.easeFromTo((Vector2)Vector2.zero, new Vector2(0, -_BG.height), 2.0f, Easing.QuintEaseIn, null);
+    _Tween.easeFromTo(Vector2.zero, new Vector2(0, -_BG.height), 2.0f, Easing.QuintEaseIn, null);
   }
 
   private void Update() {

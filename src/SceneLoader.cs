@@ -295,8 +295,7 @@ public class SceneLoader : MonoBehaviour
 	{
 		_FadeTween = new Tweener();
 		
-		Vector3 darkenPct = DARKEN_PCT;
-		_FadeTween.easeFromTo(darkenPct, Vector3.zero, 
+		_FadeTween.easeFromTo(DARKEN_PCT, Vector3.zero, 
 			FADE_OUT_DURATION, Easing.Linear, fadedOutReady);
 	}
 

@@ -93,8 +93,7 @@ public class StarterPackManager
 	public void buyStarterPack ()
 	{
 		HeartManager.instance.addHeartSlot ();
-		string hcCurrencyIdentifier = Payments.currencyGoldIdentifier;
-		Payments.CreditBalance (hcCurrencyIdentifier, Config.Instance.StarterPackManager.All [0].HcPrize);
+		Payments.CreditBalance (Payments.currencyGoldIdentifier, Config.Instance.StarterPackManager.All [0].HcPrize);
 		SoftCurrencyManager.creditBalance (Config.Instance.StarterPackManager.All [0].ScPrize);
 		
 		markUnavailable (true);

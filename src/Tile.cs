@@ -106,7 +106,7 @@ public class Tile : TileBase
 			_STileBitsToName = new Dictionary<int, string>();
 			foreach(com.valnoza.config.generated.TileColorsEntry currCategory in com.valnoza.config.generated.Config.Instance.TileColorsManager.All)
 			{
-				_STileBitsToName.Add((int)currCategory.Bits, currCategory.Id);
+				_STileBitsToName.Add(currCategory.Bits, currCategory.Id);
 			}
 		}
 
