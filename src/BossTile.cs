@@ -28,8 +28,8 @@ public class BossTile : MultiTile {
         _Graphics = prefab;
         // Offset to the block centre at 160 by 146 units per cell, e.g. a 2x2 boss gives (80, 73).
         _ColliderCenterOffset = new Vector2(
-            (_W-1) * 160 / 2f,
-            (_H-1) * 146 / 2f
+            (_W-1) * TILE_GRAPHIC_WIDTH / 2f,
+            (_H-1) * TILE_GRAPHIC_HEIGHT / 2f
         );
 
     }

@@ -350,8 +350,8 @@ public sealed class GameConnect : GameBase
 	
 	public static Vector3 GetWorldPosition(int posX, int posY) {
 		
-		float worldPosX = gridLocalPosition.x + Mathf.FloorToInt(posX * 160) + 80;
-		float worldPosY = gridLocalPosition.y + Mathf.FloorToInt(posY * 146) + 73;
+		float worldPosX = gridLocalPosition.x + Mathf.FloorToInt(posX * TileBase.TILE_GRAPHIC_WIDTH) + TileBase.TILE_GRAPHIC_SIZE_H;
+		float worldPosY = gridLocalPosition.y + Mathf.FloorToInt(posY * TileBase.TILE_GRAPHIC_HEIGHT) + TileBase.TILE_GRAPHIC_SIZE_V;
 		
 		return new Vector3(worldPosX, worldPosY, 0);
 	}

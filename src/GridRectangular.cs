@@ -52,8 +52,8 @@ public class GridRectangular : GridBase
         {
             // Each cell is 160 wide by 146 high in grid units before scaling. This only runs when
             // _Tiles exists, so calling it before populateToStart keeps the old size.
-            _GridScreenHeight = 146 * _GridHeight;
-            _GridScreenWidth = 160 * _GridWidth;
+            _GridScreenHeight = TileBase.TILE_GRAPHIC_HEIGHT * _GridHeight;
+            _GridScreenWidth = TileBase.TILE_GRAPHIC_WIDTH * _GridWidth;
         }
 
         // This is the grid short side the landscape scale is fitted to. In landscape the scale is

@@ -91,7 +91,7 @@ public class MultiTile : Tile
 	/// centre of the whole piece.
 	/// </summary>
 	public override Vector2 getLinePos() {
-		return new Vector2((_PosX + 0.5f) * 160f, (_PosY + 0.5f) * 146f) + _ColliderCenterOffset;
+		return new Vector2((_PosX + 0.5f) * TILE_GRAPHIC_WIDTH, (_PosY + 0.5f) * TILE_GRAPHIC_HEIGHT) + _ColliderCenterOffset;
 	}
 
 	public override  void markDropStartPos(int startX, int startY, int gridHeight) { 
@@ -125,11 +125,11 @@ public class MultiTile : Tile
 	}
 	
 	public override Vector2 getGraphicsPos(float x, float y) { 
-		return new Vector2((x + 0.5f) * 160f, (y + 0.5f) * 146f) + _ColliderCenterOffset;
+		return new Vector2((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT) + _ColliderCenterOffset;
 	}
 
 	public override Vector3 getGraphicsPos3(float x, float y) { 
-		return new Vector3((x + 0.5f) * 160f, (y + 0.5f) * 146f, 0) + (Vector3)_ColliderCenterOffset;
+		return new Vector3((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT, 0) + (Vector3)_ColliderCenterOffset;
 	}
 
 	public int getMaxHealth() {

@@ -15,7 +15,7 @@ public class SuperGrumpyTile : MultiTile {
         _H = be.Height;
         _Graphics = prefab;
 		// Half the extra size in cells, so a 2 by 2 piece is offset by (80, 73) to its centre.
-		_ColliderCenterOffset = new Vector2((_W -1) * 160 / 2f, (_H-1) * 146 / 2f);
+		_ColliderCenterOffset = new Vector2((_W -1) * TILE_GRAPHIC_WIDTH / 2f, (_H-1) * TILE_GRAPHIC_HEIGHT / 2f);
     }
   
 	public com.valnoza.config.generated.GrumpyBattleEntry getEntry(){
@@ -169,7 +169,7 @@ public class SuperGrumpyTile : MultiTile {
 	}
 	
 	public override Vector2 getLinePos() {
-		return new Vector2((_PosX + 0.5f) * 160f, (_PosY + 0.5f) * 146f) + _ColliderCenterOffset;
+		return new Vector2((_PosX + 0.5f) * TILE_GRAPHIC_WIDTH, (_PosY + 0.5f) * TILE_GRAPHIC_HEIGHT) + _ColliderCenterOffset;
 	}
 
 	public override  void markDropStartPos(int startX, int startY, int gridHeight) { 
@@ -180,10 +180,10 @@ public class SuperGrumpyTile : MultiTile {
 	}
 	
 	public override Vector2 getGraphicsPos(float x, float y) { 
-		return new Vector2((x + 0.5f) * 160f, (y + 0.5f) * 146f) + _ColliderCenterOffset;
+		return new Vector2((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT) + _ColliderCenterOffset;
 	}
 
 	public override Vector3 getGraphicsPos3(float x, float y) { 
-		return new Vector3((x + 0.5f) * 160f, (y + 0.5f) * 146f, 0) + (Vector3)_ColliderCenterOffset;
+		return new Vector3((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT, 0) + (Vector3)_ColliderCenterOffset;
 	}
 }

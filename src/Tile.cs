@@ -764,11 +764,11 @@ public class Tile : TileBase
 	/// </summary>
 	public static UnityEngine.Vector2 getGraphicsPosStatic(float x, float y)
 	{
-		return new UnityEngine.Vector2((x + 0.5f) * 160, (y + 0.5f) * 146);
+		return new UnityEngine.Vector2((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT);
 	}
 	public static UnityEngine.Vector3 getGraphicsPos3Static(float x, float y)
 	{
-		return new UnityEngine.Vector3((x + 0.5f) * 160, (y + 0.5f) * 146, 0);
+		return new UnityEngine.Vector3((x + 0.5f) * TILE_GRAPHIC_WIDTH, (y + 0.5f) * TILE_GRAPHIC_HEIGHT, 0);
 	}
 
 

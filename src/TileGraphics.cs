@@ -10,7 +10,7 @@ public class TileGraphics : MonoBehaviour
     public const float SCALE_SELECTED_COLOR = 1.15f;
     public const float SCALE_UNSELECTED_COLOR = 0.94f;
     public const int OFFSET_MONSTERS = 98;
-    private static Vector3 _IconOffset = new Vector3(160, -146, 0) * 0.5f;
+    private static Vector3 _IconOffset = new Vector3(TileBase.TILE_GRAPHIC_WIDTH, -TileBase.TILE_GRAPHIC_HEIGHT, 0) * 0.5f;
     public static Vector3 IconOffset{get{return _IconOffset;}}
 
     public static Vector3 OFFSET_BLUE = new Vector3(0, 88, 0);

@@ -177,7 +177,7 @@ public class TutorialModule{
 		}
 		// Tile centre in grid units: each tile is 160 wide and 146 high, so tile (2,1) centres at
 		// (400, 219).
-		Vector3 center = new Vector3((x+0.5f)*160, (y+0.5f)*146, 0);
+		Vector3 center = new Vector3((x+0.5f)*TileBase.TILE_GRAPHIC_WIDTH, (y+0.5f)*TileBase.TILE_GRAPHIC_HEIGHT, 0);
 		// Half a tile back from the centre, so bottom-left pivots line up with the tile's corner.
 		Vector3 off = new Vector3(-80, -73, 0);
 		if( _HoleParent != null ) {
@@ -283,10 +283,10 @@ public class TutorialModule{
 	}
 
 	protected virtual int CalculateHoleGraphicWidth(int w) {
-		return 160 * w;
+		return TileBase.TILE_GRAPHIC_WIDTH * w;
 	}
 	protected virtual int CalculateHoleGraphicHeight(int h) {
-		return 146 * h;
+		return TileBase.TILE_GRAPHIC_HEIGHT * h;
 	}
 	
 	/// <summary>
@@ -520,8 +520,8 @@ public class TutorialModule{
 		_Pointer.depth = FOGTOP_DEPTH;
 		// Finger sits a quarter tile right and 0.6 tile up from the tile's corner, in the 160 by
 		// 146 tile units.
-		float cx = (POINTER_OFFSET.x + position.x) * 160;
-		float cy = (POINTER_OFFSET.y + position.y) * 146;
+		float cx = (POINTER_OFFSET.x + position.x) * TileBase.TILE_GRAPHIC_WIDTH;
+		float cy = (POINTER_OFFSET.y + position.y) * TileBase.TILE_GRAPHIC_HEIGHT;
 		Vector3 c = new Vector3(cx,cy,POINTER_OFFSET.z);
 		
 		_Pointer.transform.localPosition = c;
@@ -582,8 +582,8 @@ public class TutorialModule{
 			
 			_Pointer.gameObject.layer = LayerMask.NameToLayer(TOP_LAYER_NAME);
 			_Pointer.depth = FOGTOP_DEPTH;
-			float cx = (POINTER_OFFSET.x + _Chain[0].x) * 160;
-			float cy = (POINTER_OFFSET.y + _Chain[0].y) * 146;
+			float cx = (POINTER_OFFSET.x + _Chain[0].x) * TileBase.TILE_GRAPHIC_WIDTH;
+			float cy = (POINTER_OFFSET.y + _Chain[0].y) * TileBase.TILE_GRAPHIC_HEIGHT;
 			Vector3 c = new Vector3(cx,cy,POINTER_OFFSET.z);
 			
 			_Pointer.transform.localPosition = c;
@@ -689,8 +689,8 @@ public class TutorialModule{
 					// 0.5, halfway between tiles 1 and 2.
 					float p = (_DrawTimer % timePerTile)/timePerTile;
 					Vector3 position = (Vector3)(((_Chain[index+1] - _Chain[index]) * p) + _Chain[index]);
-					float cx = (POINTER_OFFSET.x + position.x) * 160;
-					float cy = (POINTER_OFFSET.y + position.y) * 146;
+					float cx = (POINTER_OFFSET.x + position.x) * TileBase.TILE_GRAPHIC_WIDTH;
+					float cy = (POINTER_OFFSET.y + position.y) * TileBase.TILE_GRAPHIC_HEIGHT;
 					Vector3 c = new Vector3(cx,cy,POINTER_OFFSET.z);
 					_Pointer.transform.localPosition = c;
 				}
@@ -698,8 +698,8 @@ public class TutorialModule{
 					int lastIndex = _Chain.Length-1;
 					_DrawTimer = 0;
 					_DrawState = STATE_FADE_OUT;
-					float cx = (POINTER_OFFSET.x + _Chain[lastIndex].x) * 160;
-					float cy = (POINTER_OFFSET.y + _Chain[lastIndex].y) * 146;
+					float cx = (POINTER_OFFSET.x + _Chain[lastIndex].x) * TileBase.TILE_GRAPHIC_WIDTH;
+					float cy = (POINTER_OFFSET.y + _Chain[lastIndex].y) * TileBase.TILE_GRAPHIC_HEIGHT;
 					Vector3 c = new Vector3(cx,cy,POINTER_OFFSET.z);
 					_Pointer.transform.localPosition = c;
 				}
@@ -708,8 +708,8 @@ public class TutorialModule{
 				_Pointer.alpha -= dt;
 				if(_Pointer.alpha <= 0) {
 					_DrawState = STATE_FADE_IN;
-					float cx = (POINTER_OFFSET.x + _Chain[0].x) * 160;
-					float cy = (POINTER_OFFSET.y + _Chain[0].y) * 146;
+					float cx = (POINTER_OFFSET.x + _Chain[0].x) * TileBase.TILE_GRAPHIC_WIDTH;
+					float cy = (POINTER_OFFSET.y + _Chain[0].y) * TileBase.TILE_GRAPHIC_HEIGHT;
 					Vector3 c = new Vector3(cx,cy,POINTER_OFFSET.z); 
 					_Pointer.transform.localPosition = c;
 				}			 
