@@ -183,19 +183,19 @@ public class HandleServerRequestsHTTP : MonoBehaviour
 	
 	private bool isRequestStatusOk(int messageType, int code)
 	{
-        if (code == 200)
+        if (code == ServerStatusCode.CODE_OK)
             return true;
-        else if (code == 418)
+        else if (code == ServerStatusCode.CODE_CLIENT_VERSION_OLD)
         {
             GeneralManager.MarkClientOld();
             GeneralManager.ShowOldClientPopup();
 			return true;
         }
 
-		if(messageType == ServiceMessageTypes.SEND_ITEM_REQUEST && code == 204) 
+		if(messageType == ServiceMessageTypes.SEND_ITEM_REQUEST && code == ServerStatusCode.CODE_NO_CONTENT) 
 		    return true;
 
-		return (code < 300);
+		return (code < ServerStatusCode.CODE_RANGE_OK);
 	}
 
 	private void handleResponse(WWW www, ServiceRequest request, Callback successCallback, Callback errorCallback)
