@@ -29,7 +29,7 @@ public class FBRequestHeartsSpamPopup : PopupBase
 		// The tutorial starts only when the player is missing lives.
 		if(!HeartManager.instance.isHeartsFull())
 		{
-			TutorialManager.initTutorial(-1,2,0);
+			TutorialManager.initTutorial(TutorialManager.TUTORIAL_HEARTS,TutorialManager.LOCATION_HEART_POPUP,0);
 		}
 	}
 	

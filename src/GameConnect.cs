@@ -113,7 +113,7 @@ public sealed class GameConnect : GameBase
 		_CameFromMap = cameFromMap;
 		
 		_BossTile = null;
-	    TutorialManager.initTutorial(GameManager.instance.currentLevel.levelId, 4);
+	    TutorialManager.initTutorial(GameManager.instance.currentLevel.levelId, TutorialManager.LOCATION_LEVEL_INIT);
 		_GameState = GameState.STATE_INITIALIZING;
 		_InGameView = GameScope.Instance.UIRoot.GetComponent<InGameView>();
 		foreach(ConsumableButtonGameNew b in _InGameView.consuButtons){
@@ -199,7 +199,7 @@ public sealed class GameConnect : GameBase
 	
 	public void gameReadyPopupShown(){
 		HeartManager.instance.playingStarted(); //make sure we lose hearts with the correct time
-		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart, 8);
+		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart, TutorialManager.LOCATION_READY_TO_PLAY);
 		usePreGameBoosters();
         readyToPlay();
 	}
@@ -460,7 +460,7 @@ public sealed class GameConnect : GameBase
                         {
                             if ((currentLevel.levelId > 0) && _CurrentChain.resultsInChorus())
                             {
-                                TutorialManager.initTutorial(-3, 64);
+                                TutorialManager.initTutorial(TutorialManager.TUTORIAL_CHORUS, TutorialManager.LOCATION_CHORUS);
                             }
                             TutorialManager.reportChainLength(-_CurrentChain.getCount());
                             changeState(GameState.STATE_HANDLE_CONNECTED);
@@ -1893,7 +1893,7 @@ public sealed class GameConnect : GameBase
 	public void startGrandFinale(){
 		FireworksController.Instance.Active = true;
 		_InGameView.doGrandeFinaleFade();
-		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart, 16);
+		TutorialManager.initTutorial(GeneralManager.instance.levelIDToStart, TutorialManager.LOCATION_GRANDE_FINALE);
 		TutorialManager.reportGrandFinale();
 		
 		_AllowGrandeFinaleMusic = true;

@@ -69,7 +69,7 @@ public class GetHeartsPopup : PopupBase {
 		base.initBG();
 		showTopbar();
 		if(!HeartManager.instance.isHeartsFull()) {
-			TutorialManager.initTutorial(-1, 2, 0);
+			TutorialManager.initTutorial(TutorialManager.TUTORIAL_HEARTS, TutorialManager.LOCATION_HEART_POPUP, 0);
 		}
 		_BuySlotLabel.text = TextManager.Instance.getText("TID_HEART_BUY_EXTRA",false,TextManager.LANGUAGE.en);
 		_BuyRefillLabel.text = TextManager.Instance.getText("TID_HEART_BUY_REFILL",false,TextManager.LANGUAGE.en);

@@ -46,7 +46,7 @@ public class TutorialModuleChorus : TutorialModule
                 hideInstructor();
                 saveAsCompleted();
                 // Starts the follow-up tutorial right after this one is saved.
-                TutorialManager.initTutorial(-3, 64,0);
+                TutorialManager.initTutorial(TutorialManager.TUTORIAL_CHORUS, TutorialManager.LOCATION_CHORUS,0);
                 break;
         }
     }
