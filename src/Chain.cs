@@ -224,7 +224,7 @@ public class Chain {
 	}
 
 	public bool isLegalChain() {
-		return _Tiles.Count >= 3;
+		return _Tiles.Count >= GameConnect.CHAIN_MIN_LIMIT;
 	}
 
 	/// <summary>
