@@ -39,10 +39,10 @@ public class FireworksController : MonoBehaviour
 
 	void Initialize() {
 		fireworksList = new List<Animator>();
-		StartCoroutine(ShowFireworks());
 
 		colorsList = GameModeAssets.get ().NumColors.Values.ToList();
         random = new System.Random();
+		StartCoroutine(ShowFireworks());
 	}
 
     void OnDestroy()
