@@ -146,8 +146,7 @@ public class GetHeartsPopup : PopupBase {
 	/// <summary>
 	/// Error bits are combined so the label only changes when the set of errors changes, unless
 	/// forced. Network loss wins over full slots, which wins over the store being down. _SlotErrors
-	/// is saved only on the error path, so after a clear frame the next check with errors present
-	/// always redraws.
+	/// keeps the set last drawn.
 	/// </summary>
 	private void updateBuyButtons(bool force) {
 		int errors = 0;
@@ -168,8 +167,8 @@ public class GetHeartsPopup : PopupBase {
 				} else {
 					_BuySlotLabel.text = TextManager.Instance.getText("TID_EXTRA_HEART_NO_UNIBILL",false,TextManager.LANGUAGE.en);
 				}
-				_SlotErrors = errors;
 			}
+			_SlotErrors = errors;
 		}
 		
 		// The refill state is tracked by the label's active flag. This method only toggles the
