@@ -746,7 +746,7 @@ public class ProgressionView : ViewBase
 					while (startIndex <= clampedPlayerIndex && startIndex < _ButtonList.Count)
 					{
 						int previousIndex = startIndex - 1;
-						if (previousIndex >= _SLastGirlImageProgress)
+						if (previousIndex >= _SLastFBImageProgress)
 						{
 							wayPoints.AddRange(_ButtonList[previousIndex].getNextHollowPositions());	//This fences the map points
 						}

@@ -173,6 +173,22 @@ public class MapTests
 	}
 
 	[Fact]
+	public void ThePlayersOwnPortraitAmongTheFriendsMovesOnAfterAWinClosedBackToTheMap()
+	{
+		using (var run = new HostRun())
+		{
+			// No level done; the friends on the map kept from an earlier start hold the player at level 1.
+			run.SetPrefs((PrefsIDs.PREFS_GAME_INITIALIZED, 1), ("starter_pack_POPUP_SHOWN", 1), (PrefsIDs.OLD_FACEBOOK_ID, "555"),
+				(PrefsIDs.FRIENDS_MAP_DATA, "[{\"friend\":{\"fb_id\":\"555\",\"fb_profile_img_url\":\"\"},\"level\":0}]"));
+			string output = run.Play("wait 3", "click UI Root/NGUIMapStaticPanel/MapView1(Clone).Button1", "wait 1",
+				"click UI Root/Camera/PreGamePopup/PlayButton", "wait 6", "key W", "wait 12",
+				"click UI Root/Camera/PostGamePopupWin/CloseButton", "wait 4");
+			Assert.DoesNotContain("[exception]", output);
+			Assert.Contains("ProgressionView Start(). lastCompletedLevelID: 0", output);
+		}
+	}
+
+	[Fact]
 	public void TheBackKeyAsksAndQuitsTheGame()
 	{
 		using (var run = ReturningPlayer())
