@@ -24,18 +24,18 @@ public class SystemLanguageHelper {
 	        case UnityEngine.SystemLanguage.French: ret = "fr"; break;
 	        case UnityEngine.SystemLanguage.German: ret = "de"; break;
 	        case UnityEngine.SystemLanguage.Greek: ret = "el"; break;
-	        // Older codes are used for Hebrew and Indonesian, and "by" for Belarusian, so the
-	        // lookup tables must use the same codes.
-	        case UnityEngine.SystemLanguage.Hebrew: ret = "iw"; break;
+	        // Hebrew, Icelandic and Norwegian take the names of TextManager.LANGUAGE; the older
+	        // code "in" is used for Indonesian, and "by" for Belarusian.
+	        case UnityEngine.SystemLanguage.Hebrew: ret = "he"; break;
 	        case UnityEngine.SystemLanguage.Hungarian: ret = "hu"; break;
-	        case UnityEngine.SystemLanguage.Icelandic: ret = "is"; break;
+	        case UnityEngine.SystemLanguage.Icelandic: ret = "island"; break;
 	        case UnityEngine.SystemLanguage.Indonesian: ret = "in"; break;
 	        case UnityEngine.SystemLanguage.Italian: ret = "it"; break;
 	        case UnityEngine.SystemLanguage.Japanese: ret = "ja"; break;
 	        case UnityEngine.SystemLanguage.Korean: ret = "ko"; break;
 	        case UnityEngine.SystemLanguage.Latvian: ret = "lv"; break;
 	        case UnityEngine.SystemLanguage.Lithuanian: ret =	"lt"; break;
-	        case UnityEngine.SystemLanguage.Norwegian: ret = "no"; break;
+	        case UnityEngine.SystemLanguage.Norwegian: ret = "nb"; break;
 	        case UnityEngine.SystemLanguage.Polish: ret = "pl"; break;
 	        case UnityEngine.SystemLanguage.Portuguese: ret =	"pt"; break;
 	        case UnityEngine.SystemLanguage.Romanian: ret =	"ro"; break;

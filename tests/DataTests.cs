@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -15,6 +16,29 @@ public class DataTests
 	public void TheTextTableFillsParametersAndAddsTheTidPrefix()
 	{
 		Assert.Equal("Make 5 choruses", TextManager.Instance.getText("ACHIEVEMENTS_CHORUS_CREATED", new[] { "5" }));
+	}
+
+	[Fact]
+	public void WithNoLanguageChosenTheDevicesLanguagePicksItsColumn()
+	{
+		var expected = new[] {
+			(SystemLanguage.Hebrew, TextManager.LANGUAGE.he),
+			(SystemLanguage.Icelandic, TextManager.LANGUAGE.island),
+			(SystemLanguage.Norwegian, TextManager.LANGUAGE.nb),
+		};
+		try
+		{
+			foreach (var (device, language) in expected)
+			{
+				Application.systemLanguage = device;
+				new TextManager();
+				Assert.Equal(language, TextManager.CURRENT_LANGUAGE);
+			}
+		}
+		finally
+		{
+			TextManager.CURRENT_LANGUAGE = TextManager.LANGUAGE.en;
+		}
 	}
 
 	[Fact]
