@@ -51,6 +51,13 @@ public class ServerTests : IDisposable
 	}
 
 	[Fact]
+	public void TheTestCallIsAnsweredWithItsOwnResponse()
+	{
+		Send(new TestTakesTimeRequest(), false);
+		Assert.IsType<TestTakesTimeReponse>(_Reply);
+	}
+
+	[Fact]
 	public void TheConfigPatchChangesTheLevelsItNames()
 	{
 		_Server.ConfigPatch = "{\"update\":false,\"config\":[{\"level\":5,\"moves\":7,\"goals\":[{\"BLUE\":4}]}]}";

@@ -46,8 +46,8 @@ namespace com.valnoza.services.account {
 		public override void WriteTo(JSONClass x){ }
 
 
-		public static GetFriendsOnMapResponse ParseJson(JSONNode node){
-			return new GetFriendsOnMapResponse( node);
+		public static TestTakesTimeReponse ParseJson(JSONNode node){
+			return new TestTakesTimeReponse( node);
 		}
 
 		public JSONNode data{
